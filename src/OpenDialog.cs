@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class OpenDialog : MonoBehaviour {
+	
+	public DialogInterface dialog;
+	
+	public void Open()
+	{
+		dialog.Show();
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public static class Shuffler {
+    public static List<T> ShuffleList<T>(List<T> list)
+    {
+        // Works on a copy, so the caller's list is left unchanged.
+        List<T> tempList = new List<T>(list);
+        List<T> newList = new List<T>();
+        
+        // Reseeds Unity's global random state, so two calls in the same frame give the same order
+        // and later Random calls follow this seed.
+        Random.InitState(Time.renderedFrameCount);
+        while (tempList.Count > 0)
+        {
+            int ran = Random.Range(0, tempList.Count);
+            T letter = tempList[ran];
+
+            newList.Add(letter);
+            tempList.RemoveAt(ran);
+        }
+
+        return newList;
+    }
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SideStoreButton : MonoBehaviour 
+{
+	
+	private void Open()
+	{
+		IAPDialog.OpenTag = "side_button";
+	}
+}
