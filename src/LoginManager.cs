@@ -284,7 +284,7 @@ public class LoginManager : MonoBehaviour
     /// </summary>
     private static void OnAsyncLoginFailure(PRSResponse response)
     {
-        Debug.LogFormat("Login Failure received from server, error: {0}\nstack Trace: {1}", response.ErrorMessage, Environment.StackTrace);
+        Debug.LogFormat("Login Failure received from server, error: {0}\nstack Trace: {1}", response.ErrorMessage, System.Environment.StackTrace);
         _Responses.Add(new AsyncResponse(false, response));
     }
 

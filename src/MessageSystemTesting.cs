@@ -48,7 +48,7 @@ public class MessageSystemTesting : MonoBehaviour
 				BlockingTestCommandsDispatched++;
 
 
-				MessageSystem.LevelUpCommandBus.DispatchAsyncCommand(new TestCommand(false), MessageSystem.THREAD_SAFE_LEVEL.REPLY_ON_CALLING_THREAD);
+				MessageSystem.LevelUpCommandBus.DispatchAsyncCommand(new TestCommand(false), 0);
 				AsyncTestCommandsDispatched++;
 
 

@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using MiniJSON = VP.MiniJSON;
+using VPMiniJSON = VP.MiniJSON;
 using System;
 
 /// <summary>
@@ -113,7 +113,7 @@ public class RulesDataController : MonoBehaviour {
             config = RulesPayoutData.text;
         }
 
-        rulesParams = MiniJSON.jsonDecode(config) as Hashtable;
+        rulesParams = VPMiniJSON.jsonDecode(config) as Hashtable;
 
         // Global sections are read once, before the loop, and must come first: ConfigPayoutTable
         // uses vipPoints.
@@ -423,11 +423,11 @@ public class RulesDataController : MonoBehaviour {
     protected bool ConfigRulesVersion(string config) {
         float config_Ver = 0;
         float local_Ver = 0;
-        Hashtable rulesParams_Temp = MiniJSON.jsonDecode(config) as Hashtable;
+        Hashtable rulesParams_Temp = VPMiniJSON.jsonDecode(config) as Hashtable;
         // Both configs need a Version key; versions are compared as floats, so "1.10" is less than
         // "1.9".
         config_Ver = float.Parse(rulesParams_Temp["Version"].ToString());
-        rulesParams_Temp = MiniJSON.jsonDecode(RulesPayoutData.text) as Hashtable;
+        rulesParams_Temp = VPMiniJSON.jsonDecode(RulesPayoutData.text) as Hashtable;
         local_Ver = float.Parse(rulesParams_Temp["Version"].ToString());
         Debug.Log(config_Ver);
         Debug.Log(local_Ver);

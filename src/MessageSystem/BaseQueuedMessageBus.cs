@@ -23,6 +23,7 @@ namespace MessageSystem
             }
         }
 
+        QueuedMessage m_inPlay;
         bool m_bWaitingForCallback = false;
         public bool WaitingForCallback
         {
@@ -59,10 +60,10 @@ namespace MessageSystem
             if (!m_bWaitingForCallback && Messages.Count > 0)
             {
                 m_bWaitingForCallback = true;
-                QueuedMessage qed = Messages[0];
+                QueuedMessage qed = m_inPlay = Messages[0];
                 List<ListenerWithPriority> lpls;
                 Listeners.TryGetValue(qed.Message.GetType(), out lpls);
-                if (lpls != null)
+                if (lpls != null && qed.ListenerIndex < lpls.Count)
                 {
                     // The bus stays blocked until the listener calls the message's Callback.
                     lpls[qed.ListenerIndex].listener.Invoke(qed.Message);
@@ -79,7 +80,7 @@ namespace MessageSystem
         {
             if (Messages.Count > 0)
             {
-                QueuedMessage qed = Messages[0];
+                QueuedMessage qed = m_inPlay;
                 if (qed.OriginalCallback != null)
                 {
                     qed.OriginalCallback(e);

@@ -17,7 +17,7 @@ namespace MessageSystem
         
         public static void RegisterEventListener(Type eventType, MessageListener listen, int priority)
         {
-            Debug.LogFormat("GameEventBus.RegisterEventListener({0}, {1}, {2}", eventType, listen, priority);
+            Debug.LogFormat("GameEventBus.RegisterEventListener({0}, {1}, {2})", eventType, listen, priority);
             Instance.RegisterMessageListener(eventType, listen, priority);
         }
 
