@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,7 +9,8 @@ using Xunit;
 namespace Casino.Tests
 {
 	/// <summary>
-	/// Each test starts from a reset world and an empty data folder.
+	/// Each test starts from a reset world, the game's static state as at start-up and an empty data
+	/// folder, as a new start of the program would.
 	/// </summary>
 	public abstract class GameTest : IDisposable
 	{
@@ -20,12 +22,39 @@ namespace Casino.Tests
 			Directory.CreateDirectory(DataFolder);
 			Environment.SetEnvironmentVariable("CASINO_DATA", DataFolder);
 			Engine.Reset();
+			ResetStatics(typeof(SceneList).Assembly);
 		}
 
 		public virtual void Dispose()
 		{
 			Engine.Reset();
 			try { Directory.Delete(DataFolder, true); } catch (IOException) { }
+		}
+
+		/// <summary>
+		/// Sets the static fields of the game's classes back to their start-up values: clears them,
+		/// then runs each class's static initialiser again.
+		/// </summary>
+		private static void ResetStatics(Assembly game)
+		{
+			foreach (Type type in game.GetTypes())
+			{
+				if (type.ContainsGenericParameters)
+				{
+					continue;
+				}
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!field.IsLiteral && !field.IsInitOnly)
+					{
+						field.SetValue(null, null);
+					}
+				}
+				if (type.TypeInitializer != null)
+				{
+					type.TypeInitializer.Invoke(null, null);
+				}
+			}
 		}
 	}
 }
