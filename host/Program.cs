@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Host
 {
@@ -32,9 +33,15 @@ namespace Host
 	/// </summary>
 	public static class Game
 	{
+		/// <summary>
+		/// A new start: a reset world, the game's scenes registered, preloading_scene loaded.
+		/// </summary>
 		public static void Boot()
 		{
 			Engine.Reset();
+			Scenes.Register();
+			SceneManager.LoadScene("preloading_scene");
+			Engine.Frame();
 		}
 
 		/// <summary>
@@ -65,9 +72,214 @@ namespace Host
 				case "quit":
 					Engine.Quit();
 					return "";
+				case "tree":
+					return Tree(arg);
+				case "click":
+					return Click(arg);
+				case "send":
+					return Send(arg, words.Length > 2 ? words[2] : null);
 				default:
 					return "unknown command: " + words[0] + "\n";
 			}
+		}
+
+		/// <summary>
+		/// The live hierarchy (or the part under path), indented, with each object's visible texts.
+		/// </summary>
+		public static string Tree(string path)
+		{
+			StringBuilder text = new StringBuilder();
+			if (path != null)
+			{
+				GameObject go = Find(path);
+				if (go == null)
+				{
+					return "nothing at " + path + "\n";
+				}
+				Write(text, go.transform, 0);
+				return text.ToString();
+			}
+			foreach (GameObject root in Engine.RootObjects)
+			{
+				Write(text, root.transform, 0);
+			}
+			return text.ToString();
+		}
+
+		/// <summary>
+		/// A live object by its path from a root ("Root/Child"), inactive ones too; "Name[1]" is the
+		/// second of the same-named objects at that level.
+		/// </summary>
+		public static GameObject Find(string path)
+		{
+			List<Transform> level = new List<Transform>();
+			foreach (GameObject root in Engine.RootObjects)
+			{
+				level.Add(root.transform);
+			}
+			Transform found = null;
+			foreach (string part in path.Trim('/').Split('/'))
+			{
+				string name = part;
+				int index = 0;
+				int open = part.LastIndexOf('[');
+				if (open > 0 && part.EndsWith("]") && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out index))
+				{
+					name = part.Substring(0, open);
+				}
+				else
+				{
+					index = 0;
+				}
+				found = null;
+				foreach (Transform t in level)
+				{
+					if (t.gameObject.name == name && index-- == 0)
+					{
+						found = t;
+						break;
+					}
+				}
+				if (found == null)
+				{
+					return null;
+				}
+				level = new List<Transform>();
+				foreach (Transform child in found)
+				{
+					level.Add(child);
+				}
+			}
+			return found.gameObject;
+		}
+
+		static void Write(StringBuilder text, Transform t, int depth)
+		{
+			GameObject go = t.gameObject;
+			if (go.hideFlags == HideFlags.HideAndDontSave)
+			{
+				return;
+			}
+			text.Append(' ', depth * 2).Append(go.name);
+			if (!go.activeSelf)
+			{
+				text.Append(" (inactive)");
+			}
+			foreach (string shown in Texts(go))
+			{
+				text.Append(" \"").Append(shown).Append('"');
+			}
+			text.Append('\n');
+			foreach (Transform child in t)
+			{
+				Write(text, child, depth + 1);
+			}
+		}
+
+		/// <summary>
+		/// The texts that the object's text components show (TextMesh Pro, 2D Toolkit, UI, TextMesh).
+		/// </summary>
+		public static List<string> Texts(GameObject go)
+		{
+			List<string> texts = new List<string>();
+			foreach (Component c in go.GetComponents<Component>())
+			{
+				string shown = null;
+				if (c is TMPro.TMP_Text)
+				{
+					shown = ((TMPro.TMP_Text)c).text;
+				}
+				else if (c is tk2dTextMesh)
+				{
+					shown = ((tk2dTextMesh)c).text;
+				}
+				else if (c is UnityEngine.UI.Text)
+				{
+					shown = ((UnityEngine.UI.Text)c).text;
+				}
+				else if (c is TextMesh)
+				{
+					shown = ((TextMesh)c).text;
+				}
+				if (!string.IsNullOrEmpty(shown))
+				{
+					texts.Add(shown);
+				}
+			}
+			return texts;
+		}
+
+		/// <summary>
+		/// What a tap on the object does: its tk2dUIItem fires, or its UI Button's onClick runs.
+		/// </summary>
+		public static string Click(string path)
+		{
+			if (path == null)
+			{
+				return "usage: click PATH\n";
+			}
+			GameObject go = Find(path);
+			if (go == null)
+			{
+				return "nothing at " + path + "\n";
+			}
+			tk2dUIItem item = go.GetComponent<tk2dUIItem>();
+			if (item != null)
+			{
+				if (!item.isActiveAndEnabled)
+				{
+					return path + " is inactive\n";
+				}
+				item.SimulateClick();
+				return "";
+			}
+			UnityEngine.UI.Button button = go.GetComponent<UnityEngine.UI.Button>();
+			if (button != null)
+			{
+				if (!button.isActiveAndEnabled || !button.IsInteractable())
+				{
+					return path + " is not interactable\n";
+				}
+				button.onClick.Invoke();
+				return "";
+			}
+			return "nothing clickable at " + path + "\n";
+		}
+
+		/// <summary>
+		/// Sends a message to the object, as a wired button or an animation event does; the
+		/// argument goes as a whole number, a number or a string.
+		/// </summary>
+		public static string Send(string path, string rest)
+		{
+			if (path == null || rest == null)
+			{
+				return "usage: send PATH METHOD [ARG]\n";
+			}
+			GameObject go = Find(path);
+			if (go == null)
+			{
+				return "nothing at " + path + "\n";
+			}
+			string[] parts = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+			if (parts.Length == 1)
+			{
+				go.SendMessage(parts[0]);
+				return "";
+			}
+			int whole;
+			float number;
+			object value = parts[1];
+			if (int.TryParse(parts[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out whole))
+			{
+				value = whole;
+			}
+			else if (float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+			{
+				value = number;
+			}
+			go.SendMessage(parts[0], value);
+			return "";
 		}
 	}
 }

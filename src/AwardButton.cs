@@ -115,7 +115,7 @@ public class AwardButton : LobbyGridButton {
 	{
 		// Before the first spin has stopped in the FTUE, the button always shows as ready, even
 		// with no ad available.
-		if ( !m_bFreeChipsAvailable && PersistentDataManager.GetFTUEState() >= FTUEState.First_Spin_Stopped )
+		if ( !m_bFreeChipsAvailable && PersistentDataManager.GetFTUEState() >= PersistentDataManager.FTUEStates.BIG_SPIN_COMPLETE )
 		{
 			// The countdown comes from the video ad manager, not from the offline timer or the
 			// saved blob time.
@@ -199,7 +199,7 @@ public class AwardButton : LobbyGridButton {
 			// since the last Update.
 			if (m_videoAdManager != null && m_videoAdManager.IsV4VCAdAvailable(VIDEO_AD_CONFIG_ID) && OfferVideoDialogPrefab != null)
 			{
-				PersistentObjects.Instance.GetVideoAdManager().PlayV4VCAd(VIDEO_AD_CONFIG_ID, OnVideoAdComplete);
+				PersistentObjects.Instance.GetVideoAdManager().PlayVideoAd(VIDEO_AD_CONFIG_ID, OnVideoAdComplete);
 			}
 			else 
 			{
@@ -228,7 +228,7 @@ public class AwardButton : LobbyGridButton {
 	{
 		// Only a fully watched ad plays the collect effect and stores the time. No credits are
 		// deposited on this path.
-		if( result == VideoAdManager.VideoAdResultEnum.Complete)
+		if( result == VideoAdManager.VideoAdResultEnum.COMPLETED)
 		{
 			PlayChipCollectAnimation();
 			PersistentDataManager.AddBlobData( SaveDataKeys.BlobID, SaveDataKeys.freeChipsTimeKey, DateTime.UtcNow.ToString() );

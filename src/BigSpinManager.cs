@@ -249,7 +249,7 @@ public class BigSpinManager : MonoBehaviour
     {
         get
         {
-            return Enum.IsDefined(typeof(BigSpinTypes), BigSpinTypeAsInt) ? (BigSpinTypes)BigSpinTypeAsInt : BigSpinTypes.INVALID;
+            return Enum.IsDefined(typeof(BigSpinTypes), BigSpinTypeAsInt) ? (BigSpinTypes)BigSpinTypeAsInt : BigSpinTypes.INVALID_TYPE;
         }
 
         private set
@@ -334,15 +334,15 @@ public class BigSpinManager : MonoBehaviour
     /// Sets the spin config type for weekly, daily or first
     private void DeserializeSpinConfig( string config)
     {
-        // A null config requests it again with no limit or delay, so a server that keeps failing
-        // loops here.
+        // A null config means the key is missing: asking again would answer null at once, so no
+        // spin starts.
         if (config != null)
         {
             BigSpinDataModel.SetWheelConfigs(config);
         }
         else
         {
-            SecureConfigHelper.getConfig("sc-dailyspinconfig", DeserializeSpinConfig);
+            Debug.LogError("BigSpinManager: no sc-dailyspinconfig config");
         }
     }
 

@@ -39,9 +39,9 @@ public class BlackjackWheelSpinModel
 		{
 			if(WinIndex >= 0 && WinIndex < wedgeMediators.Count){
 				BlackjackSpinWheelWedgeMediator targetWedge = wedgeMediators[WinIndex];
-				// Unity's int Range excludes the max, so the last peg index is never chosen; with
-				// one peg the range is (0, 0) and returns 0.
-				int pegIndex = UnityEngine.Random.Range(0, targetWedge.NumPegs-1);
+				// Unity's int Range excludes the max, so this picks any peg index; with one peg it
+				// returns 0.
+				int pegIndex = UnityEngine.Random.Range(0, targetWedge.NumPegs);
 				// This is the centre of the first segment relative to the wedge centre. With 4
 				// segments of 10 degrees it is -20 + 5 = -15.
 				float firstPegRotation = -(targetWedge.NumPegs*targetWedge.DegreesPerSegment)/2 + targetWedge.DegreesPerSegment/2;

@@ -14,7 +14,7 @@ public class Boost
         Effects = new Dictionary<EffectType, float>();
         foreach(EffectType type in Enum.GetValues(typeof(EffectType)))
         {
-            Effects.Add(type, 0.0f);
+            Effects[type] = 0.0f;
         }
 
         ID = "test";
@@ -32,9 +32,9 @@ public class Boost
         // The id, duration and effects keys are read directly, so config missing any of them
         // throws.
         ID = config["id"] as string;
-        // MiniJSON gives whole numbers as long and decimals as double, so a duration written as a
-        // decimal keeps the previous value.
-        long? duration = config["duration"] as long?;
+        // MiniJSON gives whole numbers as long and decimals as double; a decimal is cut to whole
+        // seconds.
+        double? duration = config["duration"] is long ? (long)config["duration"] : config["duration"] as double?;
         if (duration.HasValue)
         {
             Duration = (int)duration.Value;
@@ -63,9 +63,8 @@ public class Boost
                 if(dict != null)
                 {
                     string typeStr = dict["type"] as string;
-                    // An integer amount such as 1 parses as long, not double, and is rejected
-                    // here.
-                    double? amount = dict["amount"] as double?;
+                    // An integer amount such as 1 parses as long, not double.
+                    double? amount = dict["amount"] is long ? (long)dict["amount"] : dict["amount"] as double?;
                     if (typeStr != null && amount.HasValue)
                     {
                         try
@@ -93,6 +92,7 @@ public class Boost
         CHIPS_WON,
         DAILY_REWARD,
         FRIEND_BONUS,
+        VIP = EXP,
     };    
 
     public Dictionary<EffectType, float> Effects { get; private set; }

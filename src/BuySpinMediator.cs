@@ -1,4 +1,4 @@
-using Billing;
+using static Billing;
 using System;
 using UnityEngine;
 

@@ -170,14 +170,15 @@ public class CardComboController : MonoBehaviour
 				}
 			} else 
 			{
-				if (sortedCards[i].CardValue == targetValue) 
+				if ((sortedCards[i].CardSuit == Suit.JOKERWILD ? sortedCards[i].ExtraValue : sortedCards[i].CardValue) == targetValue) 
 				{
 					valuesCount++;
 				}
 			}
 		}
 		// The count must be exactly 4. For example, 3 of the value plus 2 wilds gives 5 and does
-		// not match. With ignoreWild set, wilds are not counted at all.
+		// not match. With ignoreWild set, only printed values count: a deuce made wild still counts
+		// as a deuce, a joker never.
 		if (valuesCount == 4)
 		{
 			haveCombo = true;

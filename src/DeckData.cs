@@ -122,7 +122,7 @@ Debug.Log ("InitWildAces");
 	/// Gold flags are set on the returned list, not on the stored cards; zero gold cards skips the
 	/// draw.
 	/// </summary>
-	public List<CardData> GetShuffledCards(int goldcards)
+	public List<CardData> GetShuffledCards(int goldcards = 0)
 	{
 		List<CardData> newRandom = Shuffler.ShuffleList(_cards);
 		List<CardData> toReturn = new List<CardData>();
@@ -145,6 +145,8 @@ Debug.Log ("InitWildAces");
 
 	public void ShuffleCards(List<CardData> cards)
 	{
-		cards = Shuffler.ShuffleList(cards);
+		List<CardData> shuffled = Shuffler.ShuffleList(cards);
+		cards.Clear();
+		cards.AddRange(shuffled);
 	}
 }

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using Billing;
+using static Billing;
 using UnityEngine;
 using Facebook.Unity;
 

@@ -93,8 +93,8 @@ public class LevelUpNewGame : AnimateOutLevelUpDialog
 
         if (message != null && message.Callback != null)
         {
-            // The caller is told with a null string before the dialog is destroyed.
-            message.Callback((string)null);
+            // The caller is told before the dialog is destroyed.
+            message.Callback(null);
         }
 
         Destroy(gameObject, destroyDelayTime);

@@ -71,9 +71,9 @@ public class LobbyButton : MonoBehaviour
         {
             for (int i = 0; i < vpPlayers.Length; i++)
             {
-                // Any video poker state other than PreDeal counts as a hand in play.
+                // Any video poker state other than WAITINGFORDEAL counts as a hand in play.
                 if (vpPlayers[i] != null && vpPlayers[i].gameObject.activeInHierarchy &&
-                    vpPlayers[i].CurrentGameState != VideoPokerController.GameState.PreDeal)
+                    vpPlayers[i].CurrentGameState != VideoPokerController.GameState.WAITINGFORDEAL)
                 {
                     // found one
                     return false;

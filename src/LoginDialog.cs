@@ -34,23 +34,23 @@ public class LoginDialog : DialogInterface
 			m_lAsyncResponses.RemoveAt(0);
 			switch( response.State )
 			{
-			// Both Linked and Replaced grant the social bonus; a plain Success closes the dialog
-			// without a bonus.
-			case PRSVault.PRSResponse.ResponseState.Linked:
-			case PRSVault.PRSResponse.ResponseState.Replaced:
+			// Both a linked and a new account grant the social bonus; a plain valid user closes the
+			// dialog without a bonus.
+			case PRSVault.PRSResponse.ResponseState.ADD_FB_SUCCESS:
+			case PRSVault.PRSResponse.ResponseState.VALID_NEW_USER:
 				SlotCredits.depositCredits(PersistentDataManager.FacebookBonus);
 				Hide();
 				m_bFacebookLoginPending = false;
 				break;
 				
-			case PRSVault.PRSResponse.ResponseState.Success:
+			case PRSVault.PRSResponse.ResponseState.VALID_USER:
 				Hide();
 				m_bFacebookLoginPending = false;
 				break;
 				
 			// The pending flag stays set here, so more login taps are ignored while the
 			// account-exists login runs.
-			case PRSVault.PRSResponse.ResponseState.AccountExists:
+			case PRSVault.PRSResponse.ResponseState.NEED_NEW_FB_TOKEN:
 				LoginManager.FacebookLogin();
 				break;
 				

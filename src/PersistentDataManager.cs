@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Facebook.Unity;
 using PRSVault;
-using UI;
 using UnityEngine;
 
 /// <summary>
@@ -561,7 +560,9 @@ public class PersistentDataManager : MonoBehaviour {
 	#region FTUE
 	public enum FTUEStates {
 		UNINITIALIZED			= -1,
+		INVALID					= UNINITIALIZED,
 		FTUE_CHIP_AWARD			= 0,
+		READY_FOR_FTUE			= FTUE_CHIP_AWARD,
 		BIG_SPIN_RUNNING		= 1,
 		BIG_SPIN_COMPLETE		= 2,
 		LOGIN					= 3,
@@ -571,6 +572,7 @@ public class PersistentDataManager : MonoBehaviour {
 		USE_CHARM				= 7,
 		SECOND_SLOT				= 8,
 		FTUE_COMPLETE			= 9,
+		JOINT_COMPLETE			= FTUE_COMPLETE,
 	}
 
 	private static FTUEStates _FTUEState	= FTUEStates.UNINITIALIZED;

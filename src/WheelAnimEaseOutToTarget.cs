@@ -71,10 +71,10 @@ public class WheelAnimEaseOutToTarget : WheelAnimRotateToTarget
 
     public WheelAnimEaseOutToTarget(Dictionary<string, object> config, BigSpinResult result) : base(config, result)
     {
-        // The interpolation function is assigned after Init. Only InterpInit estimates the
-        // ease-out distance, and that estimate calls m_interpFunction.
-        Init(config);
+        // The interpolation function is assigned first: InterpInit's estimate of the ease-out
+        // distance calls m_interpFunction.
         m_interpFunction = GetInterpFunctionFromString(config[Interpolation_Key]);
+        InterpInit(config);
     }
 
     protected void InterpInit(Dictionary<string, object> config)

@@ -127,8 +127,8 @@ public class WheelAnimInterpolateRotateForDuration : WheelAnimation
     }
 
     /// <summary>
-    /// Each ease-out name maps to the matching ease-in function, so both names give the same curve.
-    /// A non-string returns the current field, which is null in the constructor.
+    /// Unknown names fall back to linear ease-in. A non-string returns the current field, which is
+    /// null in the constructor.
     /// </summary>
     private InterpolationDelegate GetInterpFunctionFromString(object interpType)
     {
@@ -138,12 +138,15 @@ public class WheelAnimInterpolateRotateForDuration : WheelAnimation
             switch ((string)interpType)
             {
                 case "quadraticEaseIn":
-                case "quadraticEaseOut":
                     return QuadraticEaseIn;
+                case "quadraticEaseOut":
+                    return QuadraticEaseOut;
                 case "cubicEaseIn":
-                case "cubicEaseOut":
                     return CubicEaseIn;
+                case "cubicEaseOut":
+                    return CubicEaseOut;
                 case "linearEaseOut":
+                    return ReverseLinearInterp;
                 case "linearEaseIn":
                 default:
                     return LinearInterp;

@@ -101,7 +101,7 @@ public class WheelAnimInterpolateRotateToTarget : WheelAnimRotateToTarget
 		if (m_fPreviousProgress > progress)
 		{
 			m_bComplete = true;
-			return rotationToTarget;
+			return rotationToTarget * GetDirectionScalar();
 		}
 		else
 		{

@@ -138,9 +138,9 @@ public class WheelFlipperMediator : MonoBehaviour, IWheelFlipperMediator {
 		// center wedge is only 2 wedges. 
 		if (m_vWedges.Count < 5)
 		{
-			// With fewer than 5 wedges the shared list is used directly, so the next Clear on the
-			// larger-wheel path would empty the caller's list.
-			m_vWedgesForCollision = m_vWedges;
+			// With fewer than 5 wedges every wedge is tested; a copy, so the Clear on the
+			// larger-wheel path never empties the caller's list.
+			m_vWedgesForCollision = new List<SpinWheelWedgeMediator>(m_vWedges);
 		}
 		else
 		{

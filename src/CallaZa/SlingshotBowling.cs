@@ -175,7 +175,7 @@ namespace CallaZa
 
         private bool ShouldScore (Pin p)
         {
-            return p.IsToppled || p.transform.localPosition.sqrMagnitude >= DisplacementThreshold;
+            return p.IsToppled || (p.transform.localPosition - p.RestPosition).sqrMagnitude >= DisplacementThreshold;
         }
 
         private bool IsComplete ()
@@ -225,7 +225,7 @@ namespace CallaZa
             get
             {
                 // Assumes nine perfect frames worth 240 before this one. Example: bowls of 10, 10,
-                // 10 give 300; bowls of 7 and 2 give 260.
+                // 10 give 300; bowls of 7 and 2 give 265.
                 return 240 + 3 * PinsScoredPerBowl [0] + 2 * PinsScoredPerBowl [1] + PinsScoredPerBowl [2];
             }
         }

@@ -677,8 +677,8 @@ namespace Casino_BlackJack
                     if (j == order[j])
                         continue;
 
-                    // Every card sent to slot 3 or higher goes to the same x of -375.
-                    decksTransformVector = new Vector3(order[j] < 3 ? 375 + ((-150) * (order[j] < 3 ? j : j - 3)) : -375, 0, 0);
+                    // The card goes to the x of deck slot order[j]: 375, 225, 75, then -375, -225, -75.
+                    decksTransformVector = new Vector3(order[j] < 3 ? 375 + (-150) * order[j] : -375 + 150 * (order[j] - 3), 0, 0);
                     // The tween targets world "position" but builds y from localPosition. The two
                     // agree only while the deck parent sits at the origin.
                     HOTween.To(cardsToShuffle[j].transform, shuffleTimeSeconds,
@@ -756,9 +756,9 @@ namespace Casino_BlackJack
             this.DecksTransform.gameObject.SetActive(false);
             for (int i = 0; i < decksTransforms.Length; i++)
             {
-                // This puts the decks back in their spread layout, measured from 375 in steps of
-                // 150.
-                this.decksTransforms[i].localPosition = new Vector3(i > 3 ? -375 : 375 + (-150) * (i >= 3 ? i - 3 : i), 0, 0);
+                // This puts the decks back in their spread layout, measured from 375 (decks 0 to 2)
+                // and -375 (decks 3 and up) in steps of 150.
+                this.decksTransforms[i].localPosition = new Vector3(i >= 3 ? -375 + 150 * (i - 3) : 375 + (-150) * i, 0, 0);
             }
         }
 

@@ -84,8 +84,7 @@ namespace Casino_BlackJack
             this.currentBetVariant.BackgroundRef.gameObject.SetActive(true);
             this.GameTable = this.currentBetVariant.BackgroundRef.GetComponent<GameTableBJ>();
             this.GameTable.BackgroundPattern.color = this.currentBetVariant.BackgroundColor;
-            // The spotlight uses BackgroundColor, not BackgroundSpotlight.
-            this.GameTable.BackgroundSpotlight.color = this.currentBetVariant.BackgroundColor;
+            this.GameTable.BackgroundSpotlight.color = this.currentBetVariant.BackgroundSpotlight;
             this.GameTable.MinBetAmount.text = "MIN BET: " + this.currentBetVariant.minBet;
             switch((Casino_BlackJack.DECKVARIANT)currentVariant)
             {

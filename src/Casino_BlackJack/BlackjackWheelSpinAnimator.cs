@@ -204,7 +204,7 @@ public class BlackjackWheelSpinAnimator : MonoBehaviour {
 		//stop spinning after 20 seconds...
 		if(m_fSpinTime > 20) {
 			SpinComplete();
-			return m_spinResult.FinalRotation - currentRotation;
+			return currentRotation - m_spinResult.FinalRotation;
 		}
 
 		// keep updating our animation...

@@ -64,6 +64,14 @@ namespace Facebook.Unity
 			}
 		}
 
+		public static void AppRequest(string message, FacebookDelegate<IAppRequestResult> callback = null)
+		{
+			if (callback != null)
+			{
+				callback(FacebookResult.Cancel());
+			}
+		}
+
 		public static class Mobile
 		{
 			public static void RefreshCurrentAccessToken(FacebookDelegate<IAccessTokenRefreshResult> callback)

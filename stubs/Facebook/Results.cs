@@ -21,6 +21,10 @@ namespace Facebook.Unity
 		Texture2D Texture { get; }
 	}
 
+	public interface IAppRequestResult : IResult
+	{
+	}
+
 	public interface ILoginResult : IResult
 	{
 		AccessToken AccessToken { get; }
@@ -44,7 +48,7 @@ namespace Facebook.Unity
 		public IEnumerable<string> Permissions { get; private set; }
 	}
 
-	internal class FacebookResult : IGraphResult, ILoginResult, IAccessTokenRefreshResult
+	internal class FacebookResult : IGraphResult, ILoginResult, IAppRequestResult, IAccessTokenRefreshResult
 	{
 		public string Error { get; private set; }
 

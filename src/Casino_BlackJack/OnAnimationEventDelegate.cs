@@ -1,0 +1,4 @@
+namespace Casino_BlackJack
+{
+	public delegate void OnAnimationEventDelegate();
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks a helper object that is meant to outlive its scene.
+/// </summary>
+public class DontDestroy : MonoBehaviour
+{
+}
