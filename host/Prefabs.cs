@@ -21,8 +21,6 @@ namespace Host
 
 		public static void Make()
 		{
-			// BigSpinDataModel adds this test wheel to the configs it receives.
-			Resources.Register("BigSpinTestConfig", new TextAsset("{}"));
 			MakeDialogs();
 			MakePersistentDataManager();
 			MakePersistentObjects();
@@ -43,6 +41,8 @@ namespace Host
 			pdm.AddComponent<SKUManager>();
 			pdm.AddComponent<CharmManager>();
 			pdm.AddComponent<BoostManager>();
+			// level-ups: the watcher and the reward sequence (host/Rewards.cs)
+			Rewards.AddManagers(pdm);
 			pdm.AddComponent<GameData>();
 			Set(pdm.AddComponent<RateUsController>(), "rateUsData", new TextAsset(RateUsDefaults));
 			DialogFactory factory = pdm.AddComponent<DialogFactory>();
@@ -51,7 +51,7 @@ namespace Host
 		}
 
 		// RateUsController's own defaults, used until sc-rate-us arrives
-		const string RateUsDefaults = "{\"rateUsPeriodDays\":3,\"rateUsPeriodLaunchers\":5,\"waitInGameMinutesInSeconds\":300,\"waitForEventsCount\":3,\"waitingForEvents\":[\"BigWin\",\"LevelUp\"],\"neverAgainPeriod\":30,\"gameUrl\":\"https://play.google.com/store/apps/details?id=com.wildtangent.wildtangentcasino\"}";
+		const string RateUsDefaults = "{\"rateUsPeriodDays\":3,\"rateUsPeriodLaunchers\":5,\"waitInGameMinutesInSeconds\":300,\"waitForEventsCount\":3,\"waitingForEvents\":[\"WIN\",\"PAUSE\"],\"neverAgainPeriod\":30,\"gameUrl\":\"https://play.google.com/store/apps/details?id=com.wildtangent.wildtangentcasino\"}";
 
 		// ---- dialogs (DialogFactory's prefabs) ----
 
@@ -147,6 +147,11 @@ namespace Host
 			Set(objects, "ChipControlPoints", ListOf(Child(po, "ChipControlPoint").transform, balance.transform));
 			Set(objects, "ExpControlPoints", ListOf(Child(po, "ExpControlPoint").transform, level.transform));
 			Set(objects, "BalanceAnimator", balanceAnimator);
+			Set(objects, "BuyBigSpinPrefab", BigSpinPrefab.BuyBigSpinDialog());
+			// the level-up dialogs and the HUD's charm buttons (host/Rewards.cs)
+			Rewards.AddToPersistentObjects(po, hud);
+			// the coin store, the account dialogs, RebuyManager and their HUD buttons (host/Store.cs)
+			StorePrefabs.AddTo(po, hud);
 			PersistentObjects = po;
 		}
 
@@ -170,11 +175,8 @@ namespace Host
 			LobbyCamera.AddComponent<Camera>();
 			LobbyCamera.AddComponent<LobbyCameraManager>();
 
-			// The big spin as far as the start needs it: its manager and an animator resting in the
-			// Off state (the wheel, its states and the daily spin are the big spin's own).
-			BigSpin = Engine.CreatePrefab("BigSpin");
-			BigSpin.AddComponent<Animator>().runtimeAnimatorController = Controller(1f, "Off");
-			BigSpin.AddComponent<BigSpinManager>();
+			// the big spin, its watchers and the buy-spin offer (host/BigSpin.cs)
+			BigSpin = BigSpinPrefab.Make();
 
 			FTUEIntro = Engine.CreatePrefab("FTUEIntro");
 			FTUEChipAwardMediator intro = FTUEIntro.AddComponent<FTUEChipAwardMediator>();
@@ -203,7 +205,10 @@ namespace Host
 			Set(slot, "LockedSprite", Locked(SlotButton, slot));
 			Set(slot, "NormalShader", Shader.Find("tk2d/BlendVertexColor"));
 			Set(slot, "GreyShader", Shader.Find("tk2d/GreyScale"));
-			Set(slot, "progressBar", Child<tk2dClippedSprite>(SlotButton, "progressBar"));
+			// hidden until a tap starts the download (LoadSlotButton.ShowProgressBar)
+			tk2dClippedSprite progressBar = Child<tk2dClippedSprite>(SlotButton, "progressBar");
+			progressBar.gameObject.SetActive(false);
+			Set(slot, "progressBar", progressBar);
 			Set(slot, "ComingSoonOverlay", Label(SlotButton, "ComingSoonOverlay", "Coming Soon"));
 			Set(slot, "disabledSprite", Label(SlotButton, "disabledSprite", "Tap to download"));
 			SlotDownloadMinMaxBetMediator minMaxBet = Child<SlotDownloadMinMaxBetMediator>(SlotButton, "minMaxBet");

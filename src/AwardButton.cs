@@ -74,9 +74,10 @@ public class AwardButton : LobbyGridButton {
 	
 	void Update()
 	{
-		// Availability is polled every frame, so any local change to m_bFreeChipsAvailable lasts
-		// only until the next Update.
-		m_bFreeChipsAvailable = m_videoAdManager.IsV4VCAdAvailable(VIDEO_AD_CONFIG_ID);
+		// Availability is polled every frame: an ad, or the reset time passed since the last grant
+		// (the saved time, or the offline clock until the blob arrives from the server).
+		m_bFreeChipsAvailable = m_videoAdManager.IsV4VCAdAvailable(VIDEO_AD_CONFIG_ID) ||
+			(PersistentDataManager.BlobUpdatedFromServer(SaveDataKeys.BlobID) ? CheckFreeChipsAvailable() : OfflineCheckFreeChipsAvialable());
 		UpdateDisplay();
 		UpdateAudio();
 	}
@@ -117,9 +118,7 @@ public class AwardButton : LobbyGridButton {
 		// with no ad available.
 		if ( !m_bFreeChipsAvailable && PersistentDataManager.GetFTUEState() >= PersistentDataManager.FTUEStates.BIG_SPIN_COMPLETE )
 		{
-			// The countdown comes from the video ad manager, not from the offline timer or the
-			// saved blob time.
-			m_lSecondsRemaining = m_videoAdManager.SecondsUntilVideoAvailable(VIDEO_AD_CONFIG_ID);
+			// The countdown is the one that the availability checks in Update left.
 			string sCountdown = string.Empty;
 			if( m_lSecondsRemaining > 0) {
 				// Hours are not wrapped at 24, so 90061 seconds shows as 25:01:01.

@@ -215,6 +215,7 @@ public class BalanceDataStore : MonoBehaviour, IDataStore {
             }
             
         }
+        UpdateLocalSaveData();
     }
 
     private void AttemptResend() 

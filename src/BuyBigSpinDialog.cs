@@ -18,8 +18,13 @@ public class BuyBigSpinDialog : MonoBehaviour
         Destroy(this.gameObject);
     }
 
+    /// <summary>
+    /// Brings in the big spin's purchase offer (BuySpinMediator buys it), as the "dailyspin"
+    /// deeplink does, and closes this dialog.
+    /// </summary>
     public void PurchaseBigSpin()
     {
-
+        BigSpinDataModel.PurchaseOptionConfig = BigSpinConfigIDs.CONFIG_BOUGHT_1;
+        CloseBuyDialog();
     }
 }

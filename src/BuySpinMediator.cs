@@ -54,7 +54,8 @@ public class BuySpinMediator : MonoBehaviour
 
     public void ConfirmPurchase()
     {
-        StoreDialog.Instance.Purchase("com.wildtangent.wildtangentcasino.special.bigspin", OnPurchaseComplete, null);
+        // An unpaid purchase takes the cancelled path: the offer is cleared and the cancel logged.
+        StoreDialog.Instance.Purchase("com.wildtangent.wildtangentcasino.special.bigspin", OnPurchaseComplete, item => CancelPurchaseButtonPressed());
     }
 
     public void CancelPurchaseButtonPressed()

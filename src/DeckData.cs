@@ -145,8 +145,6 @@ Debug.Log ("InitWildAces");
 
 	public void ShuffleCards(List<CardData> cards)
 	{
-		List<CardData> shuffled = Shuffler.ShuffleList(cards);
-		cards.Clear();
-		cards.AddRange(shuffled);
+		cards = Shuffler.ShuffleList(cards);
 	}
 }

@@ -127,6 +127,9 @@ public class Game : MonoBehaviour
         //Credits Won Per Session
         totalCreditsWon += bet * won;
         if (won > 0) {
+            // a charm's chip boost is paid on top of the win
+            int bonus = SlotBoosts.ApplyChipsWonBoost (won);
+            if (bonus > 0) SlotCredits.depositCredits (bonus);
             AchievementManager.GrantAchievement (AchievementManager.ACHIEVEMENT.ACH_FIRST);
         }
         if (bet >= Slot.Instance.refs.credits.GetMaxBet ()) {

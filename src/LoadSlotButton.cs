@@ -304,7 +304,7 @@ public class LoadSlotButton : LobbyGridButton {
 			}
 			else
 			{
-				minMaxBet.gameObject.SetActive(false);
+				minMaxBet.gameObject.SetActive(true);
 			}
 		}
 	}

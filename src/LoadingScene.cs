@@ -51,9 +51,17 @@ public class LoadingScene : MonoBehaviour
 
 	private void Update()
 	{
+		// A new player's first-play spin comes first (the missing BigSpinWatcher's part), then the
+		// intro once the wheel is off.
+		PersistentDataManager.FTUEStates ftue = PersistentDataManager.GetFTUEState();
+		if (ftue < PersistentDataManager.FTUEStates.BIG_SPIN_COMPLETE || (ftue == PersistentDataManager.FTUEStates.BIG_SPIN_COMPLETE && !BigSpinDataModel.BigSpinIsOff))
+		{
+			BigSpinDataModel.DoFTUESpin = ftue < PersistentDataManager.FTUEStates.BIG_SPIN_COMPLETE;
+			return;
+		}
 		// While the first-time intro is pending, the lobby does not load; without an intro prefab
 		// the intro is marked complete instead.
-		if (PersistentDataManager.GetFTUEState() == PersistentDataManager.FTUEStates.READY_FOR_FTUE)
+		if (ftue == PersistentDataManager.FTUEStates.BIG_SPIN_COMPLETE)
 		{
 			if (FTUEIntroObj == null)
 			{
@@ -74,8 +82,9 @@ public class LoadingScene : MonoBehaviour
 		if (BundleDefinitionManager.ready && m_bWaitingToLoadLobby && !PersistentDataManager.NetworkErrorDisplayed())
 		{
 			LobbyBundleHelper.loadAssetBundleAsync(BundleDefinitionManager.LobbyDefinition.URL, BundleDefinitionManager.LobbyDefinition.Version, onLobbyComplete, onLobbyProgress);
-			// Cleared so the bundle download starts only once.
+			// Cleared so the bundle download starts only once; from now on the bundle counts too.
 			m_bWaitingToLoadLobby = false;
+			LoadingProgressBarData.LoadingSpin = false;
 		}
 		// The lobby loads only once the big spin animation is off and the bundle is loaded.
 		if (BigSpinDataModel.CurrentAnimationStateHash == BigSpinAnimationStateHashes.STATE_OFF && LobbyBundleHelper.BundleLoaded(BundleDefinitionManager.LobbyDefinition.URL))

@@ -359,9 +359,8 @@ public class Lobby : MonoBehaviour
     private void configFail()
     {
         Debug.LogError("Failed to get lobby config");
-        // Dismissing the error returns to version checking, which calls GetConfigs again on the
-        // next frame.
-        DialogFactory.Instance.ShowDialog(DialogFactory.DialogType.DLG_NETWORK_ERROR, null, delegate () { state = LobbyState.WAITING_FOR_VERSION; });
+        // Dismissing the error asks for the configs again.
+        DialogFactory.Instance.ShowDialog(DialogFactory.DialogType.DLG_NETWORK_ERROR, null, delegate () { GetConfigs(); });
     }
 
     // Opens a section of the lobby

@@ -21,8 +21,7 @@ public class LobbyCameraManager : MonoBehaviour {
 		//if another one exists, immediately self destruct
 		if(_instance != null && _instance != this)
 		{
-			// Only the duplicate component is removed; its GameObject stays in the scene.
-			Destroy(this);
+			Destroy(gameObject);
 			return;
 		}
 
@@ -36,11 +35,11 @@ public class LobbyCameraManager : MonoBehaviour {
 	//Start Things in the Lobby in motion
 	void OnLevelWasLoaded(int level)
 	{
-		// Leaving for any scene other than the lobby removes the component immediately, so
+		// Leaving for any scene other than the lobby removes the camera immediately, so
 		// Instance returns to null and Lobby.Awake makes a new camera on return.
 		if(Application.loadedLevelName != "lobby_scene")
 		{
-			DestroyImmediate(this);
+			DestroyImmediate(gameObject);
 			return;
 		}
 	}

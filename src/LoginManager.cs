@@ -231,6 +231,7 @@ public class LoginManager : MonoBehaviour
 
             case (PRSResponse.ResponseState.NO_PREFERENCE):
             case (PRSResponse.ResponseState.AUTH_FAILED):
+            case (PRSResponse.ResponseState.REQUEST_FAILED_PRECHECK):
                 DefaultLogin();
                 break;
 

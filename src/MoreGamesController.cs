@@ -35,6 +35,7 @@ public class MoreGamesController : MonoBehaviour {
     private void Start()
     {
         SecureConfig.Instance.SecureConfigErrorEvent += SecureConfigError;
+        LoadData();
     }
 	
     /// <summary>

@@ -19,6 +19,10 @@ public class PlayerDataController : MonoBehaviour {
 
     public OnBalanceChange OnBalanceChangeEvent;
 
+    void Start() {
+        LoadData(BackendFactory.GetBackendInstance().GetCurrentBalance());
+    }
+
     public void LoadDataFromCallback(int startBalance) {
         LoadData(startBalance);
     }

@@ -77,7 +77,7 @@ public class RateUsData
 		else
 		{
 			// First run: no stored first launch date, so the stored values are written fresh.
-			Reset();
+			Reset(true);
 		}
 
 		PlayerPrefs.Save();
@@ -132,7 +132,7 @@ public class RateUsData
 
 	public bool CheckForNeverAgainPeriod()
 	{
-		int daysCount = (int)(firstLaunchDate - currentLaunchDate).Days;
+		int daysCount = (int)(currentLaunchDate - firstLaunchDate).Days;
 
 		return (daysCount) >= neverAgainPeriod;
 	}

@@ -22,7 +22,7 @@ public class RebuyManager : MonoBehaviour
 	{
 		get
 		{
-			if (GetCurrentTime() >= BustoutTime + rebuyResetTime) 
+			if (GetCurrentTime() >= PersistentDataManager.GetBlobInt(SaveDataKeys.BlobID, SaveDataKeys.bustoutTimeKey, BustoutTime) + rebuyResetTime) 
 			{
 				PersistentDataManager.AddBlobData(SaveDataKeys.BlobID, SaveDataKeys.rebuyCountKey, 0);
 			}

@@ -83,7 +83,7 @@ public class SKUManager : MonoBehaviour
 					                  skuDict.GetValue("type") as string,
 					                  skuDict.GetValue("sale") as string,
 					                  skuDict.GetValue("image") as string);
-					var chipMul = skuDict.GetValue("chipmultiplier") as double?;
+					var chipMul = skuDict.ContainsKey("chipmultiplier") ? Convert.ToDouble(skuDict["chipmultiplier"]) : (double?)null;
 					if (chipMul.HasValue)
 					{
 						sku.ChipMultiplier = (float)chipMul.Value;

@@ -178,6 +178,15 @@ public class UIControllerWithNewHud : MonoBehaviour
         _dropDownMenu.gameObject.SetActive(false);
     }
 
+    // The rate-us prompt is this HUD's rate-us screen: the check starts with the game.
+    private void Start()
+    {
+        RateUsController.Instance.rateUsScreen = _rateUsScreen.GetComponent<RateUsView>();
+        RateUsController.Instance.openCallback = () => _rateUsScreen.gameObject.SetActive(true);
+        RateUsController.Instance.closeCallback = () => _rateUsScreen.gameObject.SetActive(false);
+        RateUsController.Instance.StartCheck();
+    }
+
     public void StartSplash(FastAction callback)
     {
         StartCoroutine(ShowSplash(callback));

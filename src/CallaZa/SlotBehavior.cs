@@ -138,6 +138,8 @@ namespace CallaZa
             int win = Win ();
             if (win > 0)
             {
+                // a charm's chip boost is paid on top of the win
+                win += SlotBoosts.ApplyChipsWonBoost (win);
                 BackendFactory.GetBackendInstance ().AddBalance (win, null);
             }
 

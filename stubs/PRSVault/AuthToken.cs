@@ -1,5 +1,6 @@
 // Stand-in for PRSVault's AuthToken and Environment: a token is the string the stand-in server
-// issued; whether the server still knows it is decided by the server (401 when not).
+// issued ("prs-..."); any other string (the game's "DefaultString" when nothing is saved) is not a
+// token. Whether the server still knows a token is decided by the server (401 when not).
 namespace PRSVault
 {
 	public enum Environment
@@ -20,7 +21,7 @@ namespace PRSVault
 
 		public bool IsTokenValid()
 		{
-			return !string.IsNullOrEmpty(m_token);
+			return m_token != null && m_token.StartsWith("prs-");
 		}
 
 		public string GetCompleteToken()

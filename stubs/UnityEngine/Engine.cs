@@ -283,7 +283,7 @@ namespace UnityEngine
 					life.OnApplicationPause = Find(type, "OnApplicationPause", typeof(bool));
 					life.OnApplicationQuit = Find(type, "OnApplicationQuit");
 					life.OnApplicationFocus = Find(type, "OnApplicationFocus", typeof(bool));
-					life.OnLevelWasLoaded = Find(type, "OnLevelWasLoaded", typeof(int));
+					life.OnLevelWasLoaded = Find(type, "OnLevelWasLoaded", typeof(int)) ?? Find(type, "OnLevelWasLoaded");
 					cache[type] = life;
 				}
 				return life;
@@ -488,18 +488,7 @@ namespace UnityEngine
 		{
 			Time.Advance();
 			Component[] snap = components.ToArray();
-			foreach (Component c in snap)
-			{
-				if (c.started || !c.awoken || !Runs(c))
-					continue;
-				c.started = true;
-				Life life = Life.Of(c);
-				if (life.Start is null)
-					continue;
-				System.Collections.IEnumerator routine = Call(c, life.Start) as System.Collections.IEnumerator;
-				if (routine is not null && c is MonoBehaviour && !c.destroyed)
-					StartCoroutine((MonoBehaviour)c, routine, "Start");
-			}
+			StartPending(snap);
 			foreach (Component c in snap)
 				if (c.started && Life.Of(c).Update is not null && Runs(c))
 					Call(c, Life.Of(c).Update);
@@ -513,6 +502,22 @@ namespace UnityEngine
 			RunSceneLoad();
 			objects.RemoveAll(go => go.destroyed);
 			components.RemoveAll(c => c.destroyed);
+		}
+
+		static void StartPending(Component[] snap)
+		{
+			foreach (Component c in snap)
+			{
+				if (c.started || !c.awoken || !Runs(c))
+					continue;
+				c.started = true;
+				Life life = Life.Of(c);
+				if (life.Start is null)
+					continue;
+				System.Collections.IEnumerator routine = Call(c, life.Start) as System.Collections.IEnumerator;
+				if (routine is not null && c is MonoBehaviour && !c.destroyed)
+					StartCoroutine((MonoBehaviour)c, routine, "Start");
+			}
 		}
 
 		public static void Frames(int n)

@@ -120,8 +120,11 @@ namespace UnityEngine
 			GameObject go = target as GameObject;
 			if (go is null && target is Component)
 				go = ((Component)target).gameObject;
-			if (go is not null)
-				go.transform.root.gameObject.keepOnLoad = true;
+			// as in Unity, only a root object (and so its whole hierarchy) is kept; a child is not
+			if (go is not null && go.transform.parent is not null)
+				Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+			else if (go is not null)
+				go.keepOnLoad = true;
 		}
 
 		// ---- Find ----

@@ -65,6 +65,8 @@ namespace UnityEngine
 			int index = pendingScene;
 			pendingScene = -1;
 			pendingOp = null;
+			// as in Unity, an object made this frame has had its Start before the next scene loads
+			StartPending(components.ToArray());
 			LoadNow(index);
 			if (op is not null)
 				op.Finish();

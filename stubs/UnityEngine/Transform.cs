@@ -170,6 +170,12 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
+		public Vector3 localEulerAngles
+		{
+			get { return localRotation.eulerAngles; }
+			set { localRotation = Quaternion.Euler(value); }
+		}
+
 		public Vector3 lossyScale
 		{
 			get { return parentValue is null ? localScaleValue : Vector3.Scale(parentValue.lossyScale, localScaleValue); }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -35,7 +36,7 @@ namespace Casino.Tests
 		/// Sets the static fields of the game's classes back to their start-up values: clears them,
 		/// then runs each class's static initialiser again.
 		/// </summary>
-		private static void ResetStatics(Assembly game)
+		internal static void ResetStatics(Assembly game)
 		{
 			foreach (Type type in game.GetTypes())
 			{
@@ -52,7 +53,12 @@ namespace Casino.Tests
 				}
 				if (type.TypeInitializer != null)
 				{
-					type.TypeInitializer.Invoke(null, null);
+					// ConstructorInfo.Invoke does not run an initializer that has already run: call it
+					DynamicMethod rerun = new DynamicMethod("cctor", null, Type.EmptyTypes, typeof(GameTest).Module, true);
+					ILGenerator il = rerun.GetILGenerator();
+					il.Emit(OpCodes.Call, type.TypeInitializer);
+					il.Emit(OpCodes.Ret);
+					((Action)rerun.CreateDelegate(typeof(Action)))();
 				}
 			}
 		}

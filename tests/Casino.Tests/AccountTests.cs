@@ -1,0 +1,130 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Casino.Tests
+{
+	/// <summary>
+	/// Logins, the Facebook data, rate us, support and more games (issue 11).
+	/// </summary>
+	public class AccountTests : StoreTestBase
+	{
+		const string VP = "VideoPoker/UI/";
+		const string RateUs = VP + "RateUs/";
+
+		static string Token
+		{
+			get { return AuthTokenManager.instance.GetAuthToken() == null ? null : AuthTokenManager.instance.GetAuthToken().GetCompleteToken(); }
+		}
+
+		[Fact]
+		public void GuestLoginRefusedTokenFacebookAndLogout()
+		{
+			ToLobby();
+			// the first start made a guest account
+			Assert.Equal(LOGIN_TYPE.DEFAULT_LOGIN, PersistentDataManager.LoginPreference);
+			string guest = Token;
+			Assert.StartsWith("prs-", guest);
+
+			// the profile: nobody on Facebook, so the default picture and name, no friends
+			Player.Click(Hud + "ProfileButton");
+			Player.Frames(2);
+			Assert.Equal("John Doe", Host.Game.Find(PO + "ProfileDialog/ProfileName/Name").GetComponent<tk2dTextMesh>().text);
+			Assert.Equal("profile_default", Host.Game.Find(PO + "ProfileDialog/ProfileImage").GetComponent<tk2dSprite>().CurrentSprite.name);
+			Assert.Equal(0, FacebookManager.FriendCount);
+			// linking Facebook ends cancelled: still the guest account
+			Player.Click(PO + "ProfileDialog/FacebookButton");
+			Player.Frames(10);
+			Assert.Equal(LOGIN_TYPE.DEFAULT_LOGIN, PersistentDataManager.LoginPreference);
+			Assert.StartsWith("prs-", Token);
+			Assert.Equal(0, FacebookManager.FriendCount);
+			guest = Token;
+
+			// the server forgets the token: the next request (the blob save) answers 401, the game
+			// logs out and in again
+			PRSVault.VaultServer.RevokeAllTokens();
+			PersistentDataManager.ModifyChipCount(1);
+			Player.FramesUntil(() => Token != null && Token != guest, "a new token after the 401", 1200);
+			Assert.StartsWith("prs-", Token);
+
+			// logging out shows the login dialog; the guest is signed in again
+			Player.Click(PO + "ProfileDialog/LogoutButton");
+			Player.Click(PO + "LogoutDialog/LogoutButton");
+			Assert.True(Player.Visible(PO + "LoginDialog"));
+			Assert.False(Player.Visible(PO + "ProfileDialog"));
+			string before = Token;
+			Assert.Null(before);
+			Player.Frames(10);
+			Assert.StartsWith("prs-", Token);
+			Player.Click(PO + "LoginDialog/FacebookButton");
+			Player.Frames(10);
+			Assert.False(Player.Visible(PO + "LoginDialog"));
+			Assert.Equal(LOGIN_TYPE.DEFAULT_LOGIN, PersistentDataManager.LoginPreference);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		void ToVideoPoker()
+		{
+			SceneManager.LoadScene("VideoPoker");
+			Player.Frames(60);
+		}
+
+		[Fact]
+		public void RateUsOpensAtItsTriggerAndDontAskHolds()
+		{
+			Environment.SetEnvironmentVariable("CASINO_SEED", "11");
+			Player.FirstPlay();
+			// the first launch is the date that the never-again period counts from
+			Assert.Equal(DateTime.Today, DateTime.Parse(PlayerPrefs.GetString("RateUsData :: firstLaunchDate")));
+			// a player who started 40 days ago, on the fifth launch
+			PlayerPrefs.SetString("RateUsData :: firstLaunchDate", DateTime.Today.AddDays(-40).ToString());
+			PlayerPrefs.SetInt("RateUsData :: launchTimes", 4);
+			PlayerPrefs.Save();
+			Player.NewStart();
+			Player.FramesUntil(() => Player.InLobby, "the lobby");
+			Listen();
+			ToVideoPoker();
+			Assert.False(Player.Visible(RateUs.TrimEnd('/')));
+			Player.Click(VP + "MainMenu/SettingsButton");
+			Assert.True(Player.Visible(RateUs.TrimEnd('/')));
+			Assert.True(Player.Visible(RateUs + "DontAskButton"));
+			Player.Click(RateUs + "Stars/Star2");
+			Assert.True(Player.Visible(RateUs + "Stars/Star2/Lit"));
+			Assert.False(Player.Visible(RateUs + "Stars/Star3/Lit"));
+			Player.Click(RateUs + "SubmitButton");
+			Assert.True(Player.Visible(RateUs + "Feedback"));
+			Player.Click(RateUs + "Feedback/SendButton");
+			Assert.Contains("OpenURL: mailto:" + Host.StorePrefabs.SupportEmail, log.ToString());
+			Player.Click(RateUs + "DontAskButton");
+			Assert.False(Player.Visible(RateUs.TrimEnd('/')));
+
+			// the next start does not ask again
+			Player.NewStart();
+			Player.FramesUntil(() => Player.InLobby, "the lobby");
+			ToVideoPoker();
+			Player.Click(VP + "MainMenu/SettingsButton");
+			Assert.False(Player.Visible(RateUs.TrimEnd('/')));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void SupportAndMoreGames()
+		{
+			ToLobby();
+			Player.Click(Hud + "SettingsButton");
+			Player.Click(PO + "SettingsDialog/SupportButton");
+			Assert.Contains("OpenURL: mailto:" + Host.StorePrefabs.SupportEmail, log.ToString());
+			ToVideoPoker();
+			Player.Send("VideoPoker/UI", "HUD_MoreGamesButton");
+			Player.Frames(2);
+			// the config's list (version 2) replaces the bundled one
+			string list = VP + "MoreGames/Scroll/List/";
+			Assert.Equal("Solitaire", Player.Text(list + "Template(Clone)[0]/Name"));
+			Assert.Equal("Mahjong", Player.Text(list + "Template(Clone)[1]/Name"));
+			Player.Click(list + "Template(Clone)[1]");
+			Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.wildtangent.mahjong&referrer=utm_source%3Dcasino%26utm_medium%3Dmoregames", log.ToString());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+	}
+}
