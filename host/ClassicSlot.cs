@@ -23,6 +23,8 @@ namespace Host
 		{
 			MakeClassicSlotPrefabs();
 			GameObject root = Child(null, "ClassicSlot");
+			// the game's music starts with the scene
+			root.AddComponent<PlayMusic>();
 			Set(root.AddComponent<global::Game>(), "persistentObjectPrefab", Prefabs.PersistentObjects);
 			BonusGameSounds sounds = root.AddComponent<BonusGameSounds>();
 			Set(sounds, "BonusStartSound", Clip("bonus_start"));
@@ -100,7 +102,7 @@ namespace Host
 			paytableButton.AddComponent<PaytableOpener>();
 			Button(paytableButton, paytableButton, "OpenPaytable");
 			GameObject pays = Child(ui, "PaysDialog");
-			DialogInterface paysDialog = pays.AddComponent<DialogInterface>();
+			DialogInterface paysDialog = pays.AddComponent<PauseAndRestoreAutospinDialog>();
 			Child<TextMeshPro>(pays, "Title").text = "Pays";
 			// a box a paying set (the stars' bonus pays no credits)
 			for (int set = 0; set < 5; set++)

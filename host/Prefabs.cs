@@ -152,6 +152,8 @@ namespace Host
 			Rewards.AddToPersistentObjects(po, hud);
 			// the coin store, the account dialogs, RebuyManager and their HUD buttons (host/Store.cs)
 			StorePrefabs.AddTo(po, hud);
+			// the settings (hamburger) button sits lower in the games than in the lobby
+			Set(hud.transform.Find("SettingsButton").gameObject.AddComponent<HamburgerButtonAdjuster>(), "SlotHeight", -1f);
 			PersistentObjects = po;
 		}
 
@@ -172,6 +174,7 @@ namespace Host
 		static void MakeStartPrefabs()
 		{
 			LobbyCamera = Engine.CreatePrefab("LobbyCamera");
+			LobbyCamera.tag = "MainCamera";
 			LobbyCamera.AddComponent<Camera>();
 			LobbyCamera.AddComponent<LobbyCameraManager>();
 

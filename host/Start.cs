@@ -55,6 +55,10 @@ namespace Host
 			DragPage open = Child<DragPage>(root, "LobbyContainer");
 			Set(open, "m_pagePrefab", Prefabs.LobbyPage);
 			Set(lobby, "LobbyContainer", open);
+			// the backdrop, scaled to fill the lobby camera's view
+			GameObject background = Child(root, "Background");
+			background.AddComponent<tk2dSprite>().SetSprite("lobby_background");
+			background.AddComponent<ScaleAnchor>();
 			GameObject version = Child(root, "Version");
 			version.AddComponent<TextMeshPro>();
 			version.AddComponent<VersionTMP>();

@@ -33,6 +33,8 @@ namespace Host
 		static partial void BuildSuperSevens()
 		{
 			GameObject root = Child(null, "SuperSevens");
+			// the game's music starts with the scene
+			root.AddComponent<PlayMusic>();
 			GameObject phases = Child(root, "Phases");
 			StateTransition toFree = Child<StateTransition>(phases, "T_free");
 			StateTransition toBowl = Child<StateTransition>(phases, "T_bowl");

@@ -20,6 +20,8 @@ namespace Host
 		{
 			string rules = VideoPokerRules();
 			GameObject root = Child(null, "VideoPoker");
+			// the game's music starts with the scene
+			root.AddComponent<PlayMusic>();
 			InitPersistentObjects init = root.AddComponent<InitPersistentObjects>();
 			Set(init, "persistentDataManagerPrefab", Prefabs.PersistentDataManager);
 			Set(init, "persistentObjectsPrefab", Prefabs.PersistentObjects);

@@ -23,11 +23,11 @@ public class GameLoadingScreen : MonoBehaviour {
     private bool m_bGameLoadingComplete = false;
 
     /// <summary>
-    /// Polls each frame: shows progress while downloading, loads the game once every bundle is
-    /// cached, otherwise restarts caching.
+    /// Polls each frame until the game's load has begun: shows progress while downloading, loads
+    /// the game once every bundle is cached, otherwise restarts caching.
     /// </summary>
     void Update() {
-        if (progressBar != null) {
+        if (progressBar != null && !m_bGameLoadingComplete) {
             if (levelDef != null) {
                 if (levelDef.downloading) {
                     progressBar.Value = levelDef.GetProgress();

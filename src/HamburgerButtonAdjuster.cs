@@ -14,8 +14,8 @@ public class HamburgerButtonAdjuster : MonoBehaviour {
 
     void OnLevelWasLoaded(int level) {
         Vector3 newPos = transform.localPosition;
-        // Build index 0 is treated as the lobby; every other level uses SlotHeight.
-        if (level == 0) {
+        // The lobby's build index is its place in SceneList; every other level uses SlotHeight.
+        if (level == System.Array.IndexOf(SceneList.sceneList, Lobby.SCENE_NAME)) {
             newPos.y = LobbyHeight;
         } else {
             newPos.y = SlotHeight;

@@ -92,8 +92,15 @@ namespace Casino.Tests
 			Assert.Equal(chips + 2500, PersistentDataManager.GetChips());
 			WaitForDialog("LevelUpNewGame");
 			Assert.Null(Host.Game.Find("ChipIcon(Clone)"));
+			// the game is asked to load once: no "level load in progress" or "already loaded" errors
+			System.IO.StringWriter log = new System.IO.StringWriter();
+			System.IO.TextWriter console = Console.Out;
+			Console.SetOut(log);
 			Tap("LevelUpNewGame", "PlayButton");
 			Player.FramesUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "VideoPoker", "the video poker scene");
+			Player.Frames(30);
+			Console.SetOut(console);
+			Assert.DoesNotContain("[error]", log.ToString());
 			Assert.Equal(ExceptionsAtStart, Engine.ExceptionCount);
 		}
 

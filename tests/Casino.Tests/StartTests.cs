@@ -136,6 +136,21 @@ namespace Casino.Tests
 		}
 
 		[Fact]
+		public void SettingsButton_SitsAtTheSlotHeightInAGame_AndAtTheLobbyHeightBackInTheLobby()
+		{
+			StartToLobby();
+			Transform button = Host.Game.Find(Hud + "/SettingsButton").transform;
+			Assert.Equal(0f, button.localPosition.y);
+			Click(Grid + "/Page0/SceneButton(Clone)");
+			FramesUntil(() => SceneManager.GetActiveScene().name == "BlackJack", "BlackJack");
+			Assert.Equal(-1f, button.localPosition.y);
+			Click(Hud + "/LobbyButton");
+			FramesUntil(() => InLobby, "the lobby again");
+			Assert.Equal(0f, button.localPosition.y);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void Lobby_OptionalUpdateShowsTheNewVersionDialog_AMissingConfigAfterItShowsTheErrorAndIsRetried()
 		{
 			FirstPlay();
