@@ -55,7 +55,6 @@ public class LinearTimedMotionController : MonoBehaviour, IFacebookFriendMotionC
                 m_v3MotionVector = Vector3.zero;
                 Animator animator = ObjectToMove.GetComponent<Animator>();
                 animator.SetTrigger("AnimatorOut");
-                mediator.SetActive(false);
             }
         }
     }

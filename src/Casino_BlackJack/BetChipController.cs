@@ -255,11 +255,11 @@ namespace Casino_BlackJack
                 if (division > 0)
                 {
                     chipsToBeCleared = Mathf.Clamp(this.betCount[i] - division, -1, 2147483647);
-                    amount -= this.BetValuesByIndex[i] * (chipsToBeCleared == -1 ? this.betCount[i] + 1 : division);
+                    amount -= this.BetValuesByIndex[i] * (chipsToBeCleared == -1 ? this.betCount[i] + 1 : chipsToBeCleared);
                     if (this.betCount[i] >= 0 && chipsToBeCleared >= -1)
                     {
                         this.ResetExtraBetsToInitPos(i, this.betCount[i], chipsToBeCleared, true);
-                        this.betCount[i] = chipsToBeCleared;
+                        this.betCount[i] -= division;
 
                     }
                 }
@@ -322,14 +322,13 @@ namespace Casino_BlackJack
                 // Each chip starts 0.01 s after the one before, so the refresh waits until the
                 // last one lands.
                 longestTime += (k * 0.01f);
-                int chip = k;
                 HOTween.To(this.BetPreloadedChips[betIndex][k], this.chipMovementTime, new TweenParms().AutoKill(true)
                     .Delay(k * 0.01f).Ease(EaseType.Linear).NewProp("position", (Vector3)(isDealerHand ? this.dealerPosVector : this.playerPosVector))
                     .OnComplete(() =>
                     {
                         SFXPlayer.Instance.PlayClip(this.sfxChipBet);
                         // The callback fires only when the last chip's tween completes.
-                        if (chip == betAmount - 1 && callback != null)
+                        if (k == betAmount - 1 && callback != null)
                             callback();
                     }));
             }
@@ -362,7 +361,7 @@ namespace Casino_BlackJack
                 if (this.betCount[i] == this.BetTargetPosTransforms[i].BetChipsPoolAmount - 1)
                 {
                     // Skips merging when the next value's stack has no room either.
-                    if (this.betCount[i + 1] >= this.BetTargetPosTransforms[i + 1].BetChipsPoolAmount - 1)
+                    if (this.betCount[i + 1] >= this.BetTargetPosTransforms[i].BetChipsPoolAmount - 1)
                     {
                         continue;
                     }

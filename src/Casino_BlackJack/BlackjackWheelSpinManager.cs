@@ -127,8 +127,9 @@ namespace Casino_BlackJack
 			switch (m_state)
 			{
 			case DailySpinManager.DailySpinStates.WAITING_FOR_CONFIG:
-				// This leaves the config wait once the config is complete.
-				if (BlackjackWheelSpinModel.ConfigComplete)
+				// This leaves the config wait only when the config is NOT complete; a complete
+				// config keeps the state here.
+				if (!BlackjackWheelSpinModel.ConfigComplete)
 				{
 					m_state = DailySpinManager.DailySpinStates.OFF;
 				}

@@ -174,6 +174,16 @@ namespace Casino.Tests
 		}
 
 		[Fact]
+		public void NetworkError_AMissingWheelConfigLeavesTheSpinOffAndTheLobbyOpens()
+		{
+			FirstPlay();
+			Environment.SetEnvironmentVariable("CASINO_CONFIG", Config("sc-dailyspinconfig", null));
+			NewStart();
+			FramesUntil(() => InLobby, "the lobby without a wheel config");
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void NetworkError_AFailedLobbyBundleShowsTheDialogOnceWhileItRetries()
 		{
 			FirstPlay();
