@@ -61,7 +61,7 @@ public class LoadingScene : MonoBehaviour
 		}
 		// While the first-time intro is pending, the lobby does not load; without an intro prefab
 		// the intro is marked complete instead.
-		if (ftue == PersistentDataManager.FTUEStates.BIG_SPIN_COMPLETE)
+		if (PersistentDataManager.GetFTUEState() == PersistentDataManager.FTUEStates.READY_FOR_FTUE)
 		{
 			if (FTUEIntroObj == null)
 			{
