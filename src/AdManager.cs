@@ -15,11 +15,6 @@ public class AdManager : GenericSingletonMonoBehaviour<AdManager>
 
 	public bool BannerAdsEnabled { get; set; }
 
-	public bool BannerShowing
-	{
-		get { return m_bannerShowing; }
-	}
-
 	public void ShowBannerAds()
 	{
 		m_bannerShowing = BannerAdsEnabled;
