@@ -255,11 +255,11 @@ namespace Casino_BlackJack
                 if (division > 0)
                 {
                     chipsToBeCleared = Mathf.Clamp(this.betCount[i] - division, -1, 2147483647);
-                    amount -= this.BetValuesByIndex[i] * (chipsToBeCleared == -1 ? this.betCount[i] + 1 : chipsToBeCleared);
+                    amount -= this.BetValuesByIndex[i] * (chipsToBeCleared == -1 ? this.betCount[i] + 1 : division);
                     if (this.betCount[i] >= 0 && chipsToBeCleared >= -1)
                     {
                         this.ResetExtraBetsToInitPos(i, this.betCount[i], chipsToBeCleared, true);
-                        this.betCount[i] -= division;
+                        this.betCount[i] = chipsToBeCleared;
 
                     }
                 }

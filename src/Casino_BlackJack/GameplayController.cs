@@ -259,12 +259,15 @@ namespace Casino_BlackJack
 		}
 
 		/// <summary>
-		/// Closes the free-chips offer.
+		/// Closes the free-chips offer and gives the table back for betting.
 		/// </summary>
 		public void RefuseFreeChips()
 		{
 			if (OnBustedOutEvent != null)
 				OnBustedOutEvent(false);
+			// the bottom UI was hidden when betting started: it hears the betting state now
+			if (OnGameStateChangeBettingEvent != null)
+				OnGameStateChangeBettingEvent(Balance);
 		}
 		#endregion
 

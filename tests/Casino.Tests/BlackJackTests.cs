@@ -317,10 +317,16 @@ namespace Casino.Tests
 			Player.Frames(30);
 			Assert.True(PersistentObjects.Instance.GetIAPDialog().IsStoreShowing());
 			PersistentObjects.Instance.GetIAPDialog().HideIAPDialog();
+			// chips come back (the game's deposit); after NO THANKS the table takes a bet and deals
+			SlotCredits.depositCredits(100);
 			Tap(T + "/FreeChipsDialog/Btn_close");
 			Player.Frames(30);
 			Assert.False(Player.Visible(T + "/FreeChipsDialog"));
-			Assert.True(Player.Visible(UI));
+			Assert.False(Player.Visible(Continue) || Player.Visible(Hit));
+			Tap(Chip(100));
+			Tap(Deal);
+			Player.FramesUntil(() => Player.Visible(Hit) || Player.Visible(Continue), "the hand dealt");
+			Assert.Equal(0, Balance);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 		/// <summary>Ten hands (each 7 4 against 2 9, standing), then the house ad.</summary>
