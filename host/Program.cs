@@ -78,6 +78,9 @@ namespace Host
 					return Click(arg);
 				case "send":
 					return Send(arg, words.Length > 2 ? words[2] : null);
+				case "link":
+					Deeplinking.Instance.StartupDeeplink = arg;
+					return "";
 				default:
 					return "unknown command: " + words[0] + "\n";
 			}

@@ -5,4 +5,8 @@ using UnityEngine;
 /// </summary>
 public class DontDestroy : MonoBehaviour
 {
+	private void Awake()
+	{
+		DontDestroyOnLoad(gameObject);
+	}
 }

@@ -133,6 +133,23 @@ namespace Casino.Tests
 		}
 
 		[Fact]
+		public void ALinkTypedAtTheHostReachesTheGameFromAnyScene()
+		{
+			ToLobby();
+			long chips = PersistentDataManager.GetChips();
+			Player.Command("link location.game.ClassicSlot");
+			Player.FramesUntil(() => Player.Visible("ClassicSlot"), "the reel slot");
+			// the lobby is opened on its section after the scene change; the next link still runs
+			Player.Command("link lobby_lobbylayout");
+			Player.FramesUntil(() => Player.InLobby && UnityEngine.Object.FindObjectOfType<Lobby>().Ready, "the lobby");
+			Player.Frames(2);
+			Player.Command("link grantsku_5000");
+			Player.Frames(1);
+			Assert.Equal(chips + 5000, PersistentDataManager.GetChips());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void FreeChipsCountDownAndPayWhenDue()
 		{
 			ToLobby();
