@@ -150,6 +150,35 @@ namespace Casino.Tests
 		}
 
 		[Fact]
+		public void APaidChipPackAndAPaidCharmLand()
+		{
+			ToLobby();
+			long chips = PersistentDataManager.GetChips();
+			Player.Click(Hud + "SideStoreButton");
+			Player.Frames(5);
+			// the double pack: 200,000 chips times its chipmultiplier 2
+			Unibiller.SetNextPurchaseSucceeds(true);
+			Player.Click(Chips + "[3]");
+			Player.Click(Chips + "[3]/BuyButton");
+			Player.Frames(5);
+			Assert.Equal(chips + 400000, PersistentDataManager.GetChips());
+			Assert.False(Player.Visible(PO + "IAPDialog/Purchase/PurchaseFailed"));
+			Player.Click(Store + "CloseButton");
+			// level 2 offers the clover; bought, it is owned and the offer closes
+			Deeplinking.Open("grantexp_10");
+			LevelUpTests.WaitForDialog("LevelUpInitialDialog");
+			LevelUpTests.Tap("LevelUpInitialDialog", "CloseButton");
+			LevelUpTests.WaitForDialog("LevelUpChipReward");
+			LevelUpTests.Tap("LevelUpChipReward", "XButton");
+			LevelUpTests.WaitForDialog("LevelUpNewCharmUnlocked");
+			Unibiller.SetNextPurchaseSucceeds(true);
+			LevelUpTests.Tap("LevelUpNewCharmUnlocked", "BuyButton");
+			Player.FramesUntil(() => Host.Game.Find(LevelUpTests.LevelUp).transform.childCount == 0, "the sequence to end");
+			Assert.True(CharmManager.GetCharm("clover").Owned);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void FreeChipsCountDownAndPayWhenDue()
 		{
 			ToLobby();
