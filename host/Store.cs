@@ -293,7 +293,7 @@ namespace Host
 			controller.MoreGamesListScroll = Child<ScrollRect>(screen, "Scroll");
 			GameObject list = Child(controller.MoreGamesListScroll.gameObject, "List");
 			controller.MoreGamesListContent = list.AddComponent<RectTransform>();
-			GameObject item = Child(list, "Template");
+			GameObject item = Engine.CreatePrefab("Template");
 			RectTransform rect = item.AddComponent<RectTransform>();
 			rect.sizeDelta = new Vector2(400f, 200f);
 			controller.MoreGamesContentObject = rect;
