@@ -351,15 +351,7 @@ namespace Host
 		// the config server serves as sc-videopoker
 		static string VideoPokerRules()
 		{
-			string folder = Environment.GetEnvironmentVariable("CASINO_CONFIG");
-			for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); string.IsNullOrEmpty(folder) && dir != null; dir = dir.Parent)
-			{
-				if (File.Exists(Path.Combine(dir.FullName, "Casino.slnx")))
-				{
-					folder = Path.Combine(dir.FullName, "config");
-				}
-			}
-			return File.ReadAllText(Path.Combine(folder, "sc-videopoker.json"));
+			return File.ReadAllText(Path.Combine(WildTangent.ConfigFolder.Find(), "sc-videopoker.json"));
 		}
 
 		static List<string> VPVariantNames(string rules)

@@ -5,10 +5,10 @@ using System.IO;
 
 namespace WildTangent
 {
-	internal static class ConfigFolder
+	public static class ConfigFolder
 	{
 		// null when no config folder is found
-		internal static string Find()
+		public static string Find()
 		{
 			string set = Environment.GetEnvironmentVariable("CASINO_CONFIG");
 			if (!string.IsNullOrEmpty(set))
