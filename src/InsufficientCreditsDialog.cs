@@ -10,6 +10,11 @@ public class InsufficientCreditsDialog : MonoBehaviour {
         this.gameObject.SetActive(false); //hide the dialogs
     }
 
+    void OnDestroy ()
+    {
+        Slot.OnSpinInsufficentCredits -= this.CheckShow;
+    }
+
     void CheckShow ()
     {
         DialogInterface dlgInterface = (DialogInterface) this.GetComponent(typeof(DialogInterface));

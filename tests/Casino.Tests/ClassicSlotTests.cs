@@ -81,6 +81,12 @@ namespace Casino.Tests
 		public void SpinTakesTheBetPaysTheWinAndRefusesTooBigABet()
 		{
 			OpenSlot();
+			// to the lobby and back: the second visit's dialogs answer, not the first's
+			Player.Click("PersistentObjects(Clone)/HudOverlay/LobbyButton");
+			Player.FramesUntil(() => Player.Visible("Lobby/LockedLobbyContainer/Page1/SlotButton(Clone)"), "the lobby");
+			Player.Click("Lobby/LockedLobbyContainer/Page1/SlotButton(Clone)");
+			Player.FramesUntil(() => Slot.Instance != null && Player.Visible(Balance), "the slot again");
+			Player.Frames(2);
 			long chips = PersistentDataManager.GetChips();
 			Force(Cherries);
 			Player.Click(Spin);
