@@ -2,8 +2,10 @@
 // FreeSpinInProgress, OnBonusWon, OnCreditsWon): a small working slot, written from the game's
 // calls. A spin takes the total bet from the player's chips (none on a free spin), stops each reel
 // at a random place on its strip (UnityEngine.Random), pays the played win lines and the scatters
-// from the pay sets into the player's chips and raises the events that the game listens to. Its
-// configuration is the serialized fields below, which a slot scene fills in.
+// from the pay sets into the player's chips and raises the events that the game listens to. In
+// place of the art it shows the landed symbols (copies of symbolPrefabs) under Reels, and the bet
+// and the last win as texts. Its configuration is the serialized fields below, which a slot scene
+// fills in.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -93,6 +95,10 @@ public class Slot : MonoBehaviour
 	float spinTimer;
 	float winTimer;
 	int winCycles;
+	// the art: the landed symbols (under Reels), the bet and the last win
+	GameObject shownReels;
+	TextMesh betText;
+	TextMesh winText;
 
 	void Awake()
 	{
@@ -104,6 +110,36 @@ public class Slot : MonoBehaviour
 		if (refs.wins == null)
 		{
 			refs.wins = GetComponent<SlotWins>() ?? gameObject.AddComponent<SlotWins>();
+		}
+	}
+
+	void Start()
+	{
+		betText = shownText("Bet");
+		winText = shownText("Win");
+	}
+
+	TextMesh shownText(string name)
+	{
+		GameObject text = new GameObject(name);
+		text.transform.SetParent(transform, false);
+		return text.AddComponent<TextMesh>();
+	}
+
+	/// <summary>Puts the landed symbols under Reels: a child a reel, its symbols top to bottom.</summary>
+	void showSymbols(SlotWinData data)
+	{
+		DestroyImmediate(shownReels);
+		shownReels = new GameObject("Reels");
+		shownReels.transform.SetParent(transform, false);
+		for (int reel = 0; reel < reels.Count; reel++)
+		{
+			GameObject column = new GameObject("Reel" + (reel + 1));
+			column.transform.SetParent(shownReels.transform, false);
+			for (int row = 0; row < reelHeight; row++)
+			{
+				Instantiate(symbolPrefabs[data.symbols[reel, row]], column.transform);
+			}
 		}
 	}
 
@@ -180,6 +216,7 @@ public class Slot : MonoBehaviour
 
 	void Update()
 	{
+		betText.text = "Bet " + refs.credits.betPerLine + " x " + refs.credits.linesPlayed + " lines = " + refs.credits.totalBet();
 		if (state == SlotState.spinning)
 		{
 			spinTimer -= Time.deltaTime;
@@ -272,6 +309,8 @@ public class Slot : MonoBehaviour
 
 		setState(data.wins.Count > 0 ? SlotState.playingwins : SlotState.ready);
 		Debug.Log("Slot: " + data);
+		showSymbols(data);
+		winText.text = "Win " + data.won;
 		if (data.won > 0)
 		{
 			SlotCredits.depositCredits(data.won);
