@@ -307,7 +307,7 @@ public class Slot : MonoBehaviour
 			data.won += win.amount;
 		}
 
-		setState(data.wins.Count > 0 ? SlotState.playingwins : SlotState.ready);
+		setState(data.won > 0 ? SlotState.playingwins : SlotState.ready);
 		Debug.Log("Slot: " + data);
 		showSymbols(data);
 		winText.text = "Win " + data.won;
@@ -327,7 +327,7 @@ public class Slot : MonoBehaviour
 		{
 			OnSpinDone(data.won, data.bet);
 		}
-		if (data.wins.Count == 0 && OnSpinDoneNoWins != null)
+		if (data.won == 0 && OnSpinDoneNoWins != null)
 		{
 			OnSpinDoneNoWins();
 		}
