@@ -150,13 +150,15 @@ namespace Host
 				classicSymbolPrefabs[i] = symbol;
 			}
 
-			// a tile: a tap sends OnClick; its animator, off until then, plays the reveal and at its
-			// end sends OnAnimationComplete (the clip's animation event)
+			// a tile: a tap sends OnClick; its animator, off until then, plays the reveal, which shows
+			// the hidden number and at its end sends OnAnimationComplete (the clip's animation event)
 			GameObject tile = Engine.CreatePrefab("PickButton");
 			BonusPickButton pick = tile.AddComponent<BonusPickButton>();
-			Set(pick, "SpinNumberContainer", Prefabs.Text(tile, "Spins", ""));
+			TextContainer spins = Prefabs.Text(tile, "Spins", "");
+			spins.gameObject.SetActive(false);
+			Set(pick, "SpinNumberContainer", spins);
 			AnimatorController reveal = new AnimatorController();
-			reveal.AddState("Reveal", 0.5f, new MessageOnExit { methodName = "OnAnimationComplete" });
+			reveal.AddState("Reveal", 0.5f, new ShowOnEnter { childName = "Spins" }, new MessageOnExit { methodName = "OnAnimationComplete" });
 			reveal.AddState("Shown", 1f);
 			reveal.AddExitTransition("Reveal", "Shown");
 			Animator animator = tile.AddComponent<Animator>();
@@ -206,6 +208,17 @@ namespace Host
 		static Slot.SetPays Pays(params int[] pays)
 		{
 			return new Slot.SetPays { pays = new List<int>(pays) };
+		}
+	}
+
+	/// <summary>Art in a clip: the animator's child named childName shows from the state's start.</summary>
+	public class ShowOnEnter : StateMachineBehaviour
+	{
+		public string childName;
+
+		public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+		{
+			animator.transform.Find(childName).gameObject.SetActive(true);
 		}
 	}
 
