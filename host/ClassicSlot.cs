@@ -9,7 +9,8 @@ namespace Host
 	/// The reel slot scene (config/ names it ClassicSlot): the Slots Creator slot (three reels, three
 	/// rows, five lines), the game's listeners on it (Game, BonusListener, SlotFreeSpinner,
 	/// JackpotListener, InsufficientCreditsDialog, BonusGameSounds), its buttons, the pays dialog
-	/// (SlotUIWrapper, PaytableBox) and the pick bonus dialog that BonusListener opens.
+	/// (SlotUIWrapper, PaytableBox), the pick bonus dialog that BonusListener opens and the level-up
+	/// blockers on the big-win displays, the bonus celebration, the pick dialog and the overlay.
 	/// </summary>
 	public static partial class Scenes
 	{
@@ -64,6 +65,7 @@ namespace Host
 			Child<TextMeshPro>(overlay, "Title").text = "FREE SPINS";
 			Set(spinner, "FreespinOverlay", overlay);
 			Set(spinner, "SpinsRemainingLabel", Prefabs.Text(overlay, "SpinsRemaining", "0"));
+			overlay.AddComponent<WhileActiveLevelUpBlocker>();
 			overlay.SetActive(false);
 
 			// jackpots: 10, 25 and 50 times the total bet
@@ -77,6 +79,7 @@ namespace Host
 			{
 				jackpotObjects[i] = Child(jackpotRoot, jackpotNames[i]);
 				jackpotObjects[i].AddComponent<TextMeshPro>().text = jackpotTexts[i];
+				jackpotObjects[i].AddComponent<BigWinLevelUpBlocker>();
 				jackpotObjects[i].SetActive(false);
 				jackpotClips[i] = Clip("jackpot_" + (i + 1));
 			}
@@ -89,6 +92,7 @@ namespace Host
 			BonusListener bonus = bonusRoot.AddComponent<BonusListener>();
 			GameObject celebration = Child(bonusRoot, "BonusCelebration");
 			celebration.AddComponent<TextMeshPro>().text = "BONUS!";
+			celebration.AddComponent<WhileActiveLevelUpBlocker>();
 			celebration.SetActive(false);
 			Set(bonus, "bonusThreshold", 3);
 			Set(bonus, "BonusCelebrationObject", celebration);
@@ -168,6 +172,7 @@ namespace Host
 
 			GameObject dialog = Engine.CreatePrefab("PickBonusDialog");
 			PickBonusDialog pickDialog = dialog.AddComponent<PickBonusDialog>();
+			dialog.AddComponent<WhileActiveLevelUpBlocker>();
 			GameObject frame = Child(dialog, "Frame");
 			Set(pickDialog, "PickButtonPrefab", tile);
 			Set(pickDialog, "numberOfPicks", 3u);

@@ -168,6 +168,8 @@ namespace Casino.Tests
 		public void FreeSpinsPlayByThemselvesPauseForABonusThenEnd()
 		{
 			OpenSlot();
+			// the bonus's start brings level 2: its dialog waits for the bonus's end
+			PersistentDataManager.SetEXP(ExpManager.ExpForNextLevel - 3);
 			long xp = PersistentDataManager.GetEXP();
 			bool completed = false;
 			MessageSystem.GameEventBus.RegisterEventListener(typeof(MessageSystem.BetCompleteEvent), m => completed = true, 0);
@@ -189,12 +191,14 @@ namespace Casino.Tests
 			Assert.False(completed);
 
 			Player.FramesUntil(() => !Player.Visible(Overlay), "the free spins' end", spins * 70 + 60);
+			Assert.Null(Game.Find(LevelUpTests.LevelUp + "LevelUpInitialDialog(Clone)"));
 			Assert.False(Slot.Instance.FreeSpinInProgress);
 			Assert.Equal(chips, PersistentDataManager.GetChips());
 			Assert.Contains("bonus_end", Playing());
 			Assert.Equal(xp + 3 + 3 + 5, PersistentDataManager.GetEXP() + 10 * (PersistentDataManager.GetLevel() - 1));
 			Player.Frames(1);
 			Assert.True(completed);
+			Player.FramesUntil(() => Game.Find(LevelUpTests.LevelUp + "LevelUpInitialDialog(Clone)") != null, "the level-up after the bonus");
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
