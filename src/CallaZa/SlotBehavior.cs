@@ -151,6 +151,8 @@ namespace CallaZa
             {
                 TransitionPending = true;
                 yield return RunActions <TransitionPendingAction> (gameObject, a => a.Priority, a => a.OnTransitionPending ());
+                // a bonus starts: XP as the reel slot gives for its bonus's start
+                BackendFactory.GetBackendInstance ().AddEXP ((int) ExpManager.EXP_AMOUNT.SL_BONUS_START);
                 // Last: the transition turns this object off.
                 trigger.Transition ();
             }

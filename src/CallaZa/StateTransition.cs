@@ -27,6 +27,11 @@ namespace CallaZa
         private void OnPhaseComplete ()
         {
             To.OnPhaseComplete -= OnPhaseComplete;
+            // the last phase ends the bonus: XP as the reel slot gives at the end of its free spins
+            if (Then == null)
+            {
+                BackendFactory.GetBackendInstance ().AddEXP ((int) ExpManager.EXP_AMOUNT.SL_BONUS_END);
+            }
             // Runs on the phase, which stays on until the end.
             To.StartCoroutine (Return ());
         }

@@ -264,8 +264,9 @@ namespace Casino.Tests
 			FirstPlay();
 			Func<int> begun = CountLevelUps();
 			Strips(Base, S(Star, Cherry, Bar), S(Bar, Star, Cherry), S(Cherry, Bar, Star));
+			// the bonus's start gives the XP that makes the level, its end more
+			PersistentDataManager.SetEXP(ExpManager.ExpForNextLevel - 3);
 			Player.Click(Base + "/SpinButton");
-			PersistentDataManager.AddEXP(ExpManager.ExpForNextLevel);
 			Player.FramesUntil(() => Player.Visible(Free + "/SpinButton"), "the free spins");
 			Strips(Free, S(Cherry));
 			for (int i = 0; i < 10; i++)
@@ -278,6 +279,7 @@ namespace Casino.Tests
 			// delay stopped when the base game went off for the free spins)
 			Player.Click(Free + "/BaseFanfare/ContinueButton");
 			Player.Frames(2);
+			Assert.Equal(5, PersistentDataManager.GetEXP());
 			Strips(Base, S(Seven), S(Bar), S(Cherry));
 			Spin(Base);
 			Player.Wait(0.2f);
