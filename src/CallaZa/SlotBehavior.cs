@@ -102,11 +102,16 @@ namespace CallaZa
 
         /// <summary>
         /// Returns false when no spin starts: one is running, or the chips do not cover the bet.
-        /// A slot that plays free spins takes no bet.
+        /// A slot that plays free spins takes no bet; as FreeSpinsBehavior counts a spin before it
+        /// asks for it, a free spin asked for while one runs is given back.
         /// </summary>
         public bool Spin ()
         {
             bool free = GetComponent <FreeSpinsBehavior> () != null;
+            if (Spinning && free)
+            {
+                GetComponent <FreeSpinsBehavior> ().AddFreeSpins (1);
+            }
             if (Spinning || (!free && BackendFactory.GetBackendInstance ().GetCurrentBalance () < TotalBet))
             {
                 return false;

@@ -127,6 +127,8 @@ namespace Casino.Tests
 			Strips(Free, S(Cherry));
 			for (int i = 0; i < 9; i++)
 			{
+				// a tap while the reels run costs no free spin
+				Player.Click(Free + "/SpinButton");
 				Spin(Free);
 			}
 			Assert.Equal("1", Player.Text(Free + "/Remaining"));
