@@ -64,6 +64,7 @@ namespace Host
 			GameObject free = Child(root, "FreeSpins");
 			SlotBehavior freeSlot = Reels(free, FreeSpinStrips, 0);
 			free.AddComponent<CanvasGroup>();
+			free.AddComponent<CanvasGroupDisableOnPersistentDialogsShown>();
 			FreeSpinsBehavior freeSpins = free.AddComponent<FreeSpinsBehavior>();
 			Set(freeSpins, "FreeSpinsRemainingText", Child<TextMeshPro>(free, "Remaining"));
 			Set(freeSpins, "SpinCompletePriority", 2);
