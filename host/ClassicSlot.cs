@@ -9,7 +9,8 @@ namespace Host
 	/// The reel slot scene (config/ names it ClassicSlot): the Slots Creator slot (three reels, three
 	/// rows, five lines), the game's listeners on it (Game, BonusListener, SlotFreeSpinner,
 	/// JackpotListener, InsufficientCreditsDialog, BonusGameSounds), its buttons, the pays dialog
-	/// (SlotUIWrapper, PaytableBox) and the pick bonus dialog that BonusListener opens.
+	/// (SlotUIWrapper, PaytableBox), the pick bonus dialog that BonusListener opens and the level-up
+	/// blockers on the big-win displays, the bonus celebration, the pick dialog and the overlay.
 	/// </summary>
 	public static partial class Scenes
 	{
@@ -64,6 +65,7 @@ namespace Host
 			Child<TextMeshPro>(overlay, "Title").text = "FREE SPINS";
 			Set(spinner, "FreespinOverlay", overlay);
 			Set(spinner, "SpinsRemainingLabel", Prefabs.Text(overlay, "SpinsRemaining", "0"));
+			overlay.AddComponent<WhileActiveLevelUpBlocker>();
 			overlay.SetActive(false);
 
 			// jackpots: 10, 25 and 50 times the total bet
@@ -77,6 +79,7 @@ namespace Host
 			{
 				jackpotObjects[i] = Child(jackpotRoot, jackpotNames[i]);
 				jackpotObjects[i].AddComponent<TextMeshPro>().text = jackpotTexts[i];
+				jackpotObjects[i].AddComponent<BigWinLevelUpBlocker>();
 				jackpotObjects[i].SetActive(false);
 				jackpotClips[i] = Clip("jackpot_" + (i + 1));
 			}
@@ -89,6 +92,7 @@ namespace Host
 			BonusListener bonus = bonusRoot.AddComponent<BonusListener>();
 			GameObject celebration = Child(bonusRoot, "BonusCelebration");
 			celebration.AddComponent<TextMeshPro>().text = "BONUS!";
+			celebration.AddComponent<WhileActiveLevelUpBlocker>();
 			celebration.SetActive(false);
 			Set(bonus, "bonusThreshold", 3);
 			Set(bonus, "BonusCelebrationObject", celebration);
@@ -150,13 +154,15 @@ namespace Host
 				classicSymbolPrefabs[i] = symbol;
 			}
 
-			// a tile: a tap sends OnClick; its animator, off until then, plays the reveal and at its
-			// end sends OnAnimationComplete (the clip's animation event)
+			// a tile: a tap sends OnClick; its animator, off until then, plays the reveal, which shows
+			// the hidden number and at its end sends OnAnimationComplete (the clip's animation event)
 			GameObject tile = Engine.CreatePrefab("PickButton");
 			BonusPickButton pick = tile.AddComponent<BonusPickButton>();
-			Set(pick, "SpinNumberContainer", Prefabs.Text(tile, "Spins", ""));
+			TextContainer spins = Prefabs.Text(tile, "Spins", "");
+			spins.gameObject.SetActive(false);
+			Set(pick, "SpinNumberContainer", spins);
 			AnimatorController reveal = new AnimatorController();
-			reveal.AddState("Reveal", 0.5f, new MessageOnExit { methodName = "OnAnimationComplete" });
+			reveal.AddState("Reveal", 0.5f, new ShowOnEnter { childName = "Spins" }, new MessageOnExit { methodName = "OnAnimationComplete" });
 			reveal.AddState("Shown", 1f);
 			reveal.AddExitTransition("Reveal", "Shown");
 			Animator animator = tile.AddComponent<Animator>();
@@ -166,6 +172,7 @@ namespace Host
 
 			GameObject dialog = Engine.CreatePrefab("PickBonusDialog");
 			PickBonusDialog pickDialog = dialog.AddComponent<PickBonusDialog>();
+			dialog.AddComponent<WhileActiveLevelUpBlocker>();
 			GameObject frame = Child(dialog, "Frame");
 			Set(pickDialog, "PickButtonPrefab", tile);
 			Set(pickDialog, "numberOfPicks", 3u);
@@ -206,6 +213,17 @@ namespace Host
 		static Slot.SetPays Pays(params int[] pays)
 		{
 			return new Slot.SetPays { pays = new List<int>(pays) };
+		}
+	}
+
+	/// <summary>Art in a clip: the animator's child named childName shows from the state's start.</summary>
+	public class ShowOnEnter : StateMachineBehaviour
+	{
+		public string childName;
+
+		public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+		{
+			animator.transform.Find(childName).gameObject.SetActive(true);
 		}
 	}
 

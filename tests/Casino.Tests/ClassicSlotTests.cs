@@ -81,6 +81,12 @@ namespace Casino.Tests
 		public void SpinTakesTheBetPaysTheWinAndRefusesTooBigABet()
 		{
 			OpenSlot();
+			// to the lobby and back: the second visit's dialogs answer, not the first's
+			Player.Click("PersistentObjects(Clone)/HudOverlay/LobbyButton");
+			Player.FramesUntil(() => Player.Visible("Lobby/LockedLobbyContainer/Page1/SlotButton(Clone)"), "the lobby");
+			Player.Click("Lobby/LockedLobbyContainer/Page1/SlotButton(Clone)");
+			Player.FramesUntil(() => Slot.Instance != null && Player.Visible(Balance), "the slot again");
+			Player.Frames(2);
 			long chips = PersistentDataManager.GetChips();
 			Force(Cherries);
 			Player.Click(Spin);
@@ -162,6 +168,8 @@ namespace Casino.Tests
 		public void FreeSpinsPlayByThemselvesPauseForABonusThenEnd()
 		{
 			OpenSlot();
+			// the bonus's start brings level 2: its dialog waits for the bonus's end
+			PersistentDataManager.SetEXP(ExpManager.ExpForNextLevel - 3);
 			long xp = PersistentDataManager.GetEXP();
 			bool completed = false;
 			MessageSystem.GameEventBus.RegisterEventListener(typeof(MessageSystem.BetCompleteEvent), m => completed = true, 0);
@@ -183,12 +191,14 @@ namespace Casino.Tests
 			Assert.False(completed);
 
 			Player.FramesUntil(() => !Player.Visible(Overlay), "the free spins' end", spins * 70 + 60);
+			Assert.Null(Game.Find(LevelUpTests.LevelUp + "LevelUpInitialDialog(Clone)"));
 			Assert.False(Slot.Instance.FreeSpinInProgress);
 			Assert.Equal(chips, PersistentDataManager.GetChips());
 			Assert.Contains("bonus_end", Playing());
 			Assert.Equal(xp + 3 + 3 + 5, PersistentDataManager.GetEXP() + 10 * (PersistentDataManager.GetLevel() - 1));
 			Player.Frames(1);
 			Assert.True(completed);
+			Player.FramesUntil(() => Game.Find(LevelUpTests.LevelUp + "LevelUpInitialDialog(Clone)") != null, "the level-up after the bonus");
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
