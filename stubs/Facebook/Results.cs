@@ -12,8 +12,6 @@ namespace Facebook.Unity
 		IDictionary<string, object> ResultDictionary { get; }
 
 		string RawResult { get; }
-
-		bool Cancelled { get; }
 	}
 
 	public interface IGraphResult : IResult
@@ -56,8 +54,6 @@ namespace Facebook.Unity
 
 		public string RawResult { get; private set; }
 
-		public bool Cancelled { get; private set; }
-
 		public Texture2D Texture
 		{
 			get { return null; }
@@ -70,7 +66,7 @@ namespace Facebook.Unity
 
 		internal static FacebookResult Cancel()
 		{
-			return new FacebookResult { Cancelled = true, ResultDictionary = new Dictionary<string, object> { { "cancelled", true } }, RawResult = "{\"cancelled\":true}" };
+			return new FacebookResult { ResultDictionary = new Dictionary<string, object> { { "cancelled", true } }, RawResult = "{\"cancelled\":true}" };
 		}
 
 		internal static FacebookResult Fail(string error)

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Application: the data folder (setting CASINO_DATA), the old LoadLevel calls
-// (routed to the scene loader), OpenURL (logged), targetFrameRate and Quit.
+// (routed to the scene loader), OpenURL (logged) and targetFrameRate.
 using System;
 using System.IO;
 
@@ -44,11 +44,6 @@ namespace UnityEngine
 		public static void OpenURL(string url)
 		{
 			Debug.Log("OpenURL: " + url);
-		}
-
-		public static void Quit()
-		{
-			Engine.Quit();
 		}
 	}
 

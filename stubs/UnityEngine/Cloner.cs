@@ -13,7 +13,7 @@ namespace UnityEngine
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static readonly Dictionary<KeyValuePair<Type, bool>, List<FieldInfo>> fieldCache = new Dictionary<KeyValuePair<Type, bool>, List<FieldInfo>>();
 
-		internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (original == null)
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -30,19 +30,6 @@ namespace UnityEngine
 			GameObject root = CopyTree(source, map);
 			root.name = source.name + "(Clone)";
 			Transform rt = root.transform;
-			if (parent is not null)
-			{
-				if (worldStays)
-				{
-					Vector3 p = source.transform.position;
-					Quaternion r = source.transform.rotation;
-					rt.SetParentRaw(parent);
-					rt.position = p;
-					rt.rotation = r;
-				}
-				else
-					rt.SetParentRaw(parent);
-			}
 			if (position.HasValue)
 				rt.position = position.Value;
 			if (rotation.HasValue)

@@ -37,11 +37,6 @@ namespace UnityEngine
 			set { gameObjectValue.tag = value; }
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return gameObjectValue.tag == tag;
-		}
-
 		public T GetComponent<T>()
 		{
 			return gameObjectValue.GetComponent<T>();
@@ -77,11 +72,6 @@ namespace UnityEngine
 			return gameObjectValue.GetComponentsInChildren<T>(includeInactive);
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			return gameObjectValue.GetComponentInParent<T>();
-		}
-
 		public T[] GetComponentsInParent<T>(bool includeInactive = false)
 		{
 			return gameObjectValue.GetComponentsInParent<T>(includeInactive);
@@ -95,26 +85,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value)
 		{
 			gameObjectValue.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			gameObjectValue.SendMessage(methodName, value, options);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			gameObjectValue.BroadcastMessage(methodName);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			gameObjectValue.BroadcastMessage(methodName, parameter);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			gameObjectValue.BroadcastMessage(methodName, parameter, options);
 		}
 	}
 

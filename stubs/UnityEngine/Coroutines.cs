@@ -1,5 +1,5 @@
 // Stand-in for Unity's coroutine scheduler and yield instructions: a coroutine steps once a frame
-// and waits on null, WaitForSeconds(Realtime), WaitForEndOfFrame, WaitUntil/While, nested ones, AsyncOperation.
+// and waits on null, WaitForSeconds, WaitUntil, nested ones, AsyncOperation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,10 +18,6 @@ namespace UnityEngine
 		{
 			this.seconds = seconds;
 		}
-	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
 	}
 
 	public abstract class CustomYieldInstruction : IEnumerator
@@ -43,31 +39,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		float until = -1f;
-
-		public WaitForSecondsRealtime(float time)
-		{
-			waitTime = time;
-		}
-
-		public float waitTime { get; set; }
-
-		public override bool keepWaiting
-		{
-			get
-			{
-				if (until < 0f)
-					until = Time.realtimeSinceStartup + waitTime;
-				if (Time.realtimeSinceStartup < until)
-					return true;
-				until = -1f;
-				return false;
-			}
-		}
-	}
-
 	public sealed class WaitUntil : CustomYieldInstruction
 	{
 		readonly Func<bool> predicate;
@@ -80,21 +51,6 @@ namespace UnityEngine
 		public override bool keepWaiting
 		{
 			get { return !predicate(); }
-		}
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-
-		public WaitWhile(Func<bool> predicate)
-		{
-			this.predicate = predicate;
-		}
-
-		public override bool keepWaiting
-		{
-			get { return predicate(); }
 		}
 	}
 
@@ -126,8 +82,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator root;
-		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool finished;
 		internal object waitOn;
@@ -143,7 +97,7 @@ namespace UnityEngine
 	{
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine is null)
 				return null;
@@ -152,7 +106,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { owner = owner, root = routine, methodName = methodName };
+			Coroutine c = new Coroutine { owner = owner };
 			c.stack.Push(routine);
 			coroutines.Add(c);
 			Step(c);
@@ -202,8 +156,6 @@ namespace UnityEngine
 				c.waitFrame = Time.frameCount;
 				if (y is WaitForSeconds)
 					c.resumeAt = Time.time + ((WaitForSeconds)y).seconds;
-				else if (y is WaitForSecondsRealtime)
-					c.resumeAt = Time.realtimeSinceStartup + ((WaitForSecondsRealtime)y).waitTime;
 				return;
 			}
 		}
@@ -211,14 +163,10 @@ namespace UnityEngine
 		static bool Ready(Coroutine c)
 		{
 			object y = c.waitOn;
-			if (y is WaitForEndOfFrame)
-				return false;
 			if (c.waitFrame >= Time.frameCount)
 				return false;
 			if (y is WaitForSeconds)
 				return Time.time >= c.resumeAt - 1e-5f;
-			if (y is WaitForSecondsRealtime)
-				return Time.realtimeSinceStartup >= c.resumeAt - 1e-5f;
 			if (y is CustomYieldInstruction)
 				return !((CustomYieldInstruction)y).keepWaiting;
 			if (y is Coroutine)
@@ -234,7 +182,7 @@ namespace UnityEngine
 			return !o.destroyed && o.gameObjectValue is not null && !o.gameObjectValue.destroyed && o.gameObjectValue.activeInHierarchy;
 		}
 
-		static void StepCoroutines(bool endOfFrame)
+		static void StepCoroutines()
 		{
 			foreach (Coroutine c in coroutines.ToArray())
 			{
@@ -245,8 +193,7 @@ namespace UnityEngine
 					c.finished = true;
 					continue;
 				}
-				bool ready = endOfFrame ? c.waitOn is WaitForEndOfFrame : Ready(c);
-				if (ready)
+				if (Ready(c))
 					Step(c);
 			}
 			coroutines.RemoveAll(c => c.finished);

@@ -15,11 +15,6 @@ namespace UnityEngine
 			Write("", message);
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Write("", message);
-		}
-
 		public static void LogFormat(string format, params object[] args)
 		{
 			Write("", string.Format(format, args));
@@ -30,22 +25,12 @@ namespace UnityEngine
 			Write("[warning] ", message);
 		}
 
-		public static void LogWarning(object message, Object context)
-		{
-			Write("[warning] ", message);
-		}
-
 		public static void LogWarningFormat(string format, params object[] args)
 		{
 			Write("[warning] ", string.Format(format, args));
 		}
 
 		public static void LogError(object message)
-		{
-			Write("[error] ", message);
-		}
-
-		public static void LogError(object message, Object context)
 		{
 			Write("[error] ", message);
 		}

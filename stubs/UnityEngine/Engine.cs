@@ -73,34 +73,6 @@ namespace UnityEngine
 			get { return objects.Where(go => !go.destroyed && go.transform.parentValue is null && !go.assetRoot).ToList(); }
 		}
 
-		// finds a live object by its path from a root ("Root/Child/Grandchild"), inactive ones too
-		public static GameObject Find(string path)
-		{
-			string[] parts = path.Trim('/').Split('/');
-			foreach (GameObject root in RootObjects)
-			{
-				Transform t = FindPath(root.transform, parts, 0);
-				if (t is not null)
-					return t.gameObject;
-			}
-			return null;
-		}
-
-		static Transform FindPath(Transform t, string[] parts, int i)
-		{
-			if (t.gameObjectValue.name != parts[i])
-				return null;
-			if (i == parts.Length - 1)
-				return t;
-			foreach (Transform child in t.children)
-			{
-				Transform found = FindPath(child, parts, i + 1);
-				if (found is not null)
-					return found;
-			}
-			return null;
-		}
-
 		internal static void RegisterObject(GameObject go)
 		{
 			objects.Add(go);
@@ -138,7 +110,7 @@ namespace UnityEngine
 			}
 			if (addRequired)
 				foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-					foreach (Type t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+					foreach (Type t in new[] { rc.m_Type0, rc.m_Type1 })
 						if (t is not null && go.GetComponent(t) is null && !t.IsAbstract)
 							go.AddComponent(t);
 			Component c = (Component)RuntimeHelpers.GetUninitializedObject(type);
@@ -368,15 +340,15 @@ namespace UnityEngine
 		{
 			public MonoBehaviour target;
 			public string name;
-			public float at, rate;
+			public float at;
 			public bool cancelled;
 		}
 
 		static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 
-		internal static void AddInvoke(MonoBehaviour target, string name, float delay, float rate)
+		internal static void AddInvoke(MonoBehaviour target, string name, float delay)
 		{
-			invokes.Add(new InvokeEntry { target = target, name = name, at = Time.time + delay, rate = rate });
+			invokes.Add(new InvokeEntry { target = target, name = name, at = Time.time + delay });
 		}
 
 		internal static void CancelInvokes(MonoBehaviour target, string name)
@@ -384,11 +356,6 @@ namespace UnityEngine
 			foreach (InvokeEntry e in invokes)
 				if (e.target == (object)target && (name is null || e.name == name))
 					e.cancelled = true;
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string name)
-		{
-			return invokes.Any(e => !e.cancelled && e.target == (object)target && (name is null || e.name == name));
 		}
 
 		static void RunInvokes()
@@ -404,10 +371,7 @@ namespace UnityEngine
 				}
 				if (Time.time < e.at - 1e-5f)
 					continue;
-				if (e.rate > 0f)
-					e.at += e.rate;
-				else
-					e.cancelled = true;
+				e.cancelled = true;
 				CallByName(e.target, e.name, null, false);
 			}
 			invokes.RemoveAll(e => e.cancelled);
@@ -492,11 +456,10 @@ namespace UnityEngine
 			foreach (Component c in snap)
 				if (c.started && Life.Of(c).Update is not null && Runs(c))
 					Call(c, Life.Of(c).Update);
-			StepCoroutines(false);
+			StepCoroutines();
 			foreach (Component c in snap)
 				if (c.started && Life.Of(c).LateUpdate is not null && Runs(c))
 					Call(c, Life.Of(c).LateUpdate);
-			StepCoroutines(true);
 			RunInvokes();
 			RunDestroys();
 			RunSceneLoad();
@@ -516,7 +479,7 @@ namespace UnityEngine
 					continue;
 				System.Collections.IEnumerator routine = Call(c, life.Start) as System.Collections.IEnumerator;
 				if (routine is not null && c is MonoBehaviour && !c.destroyed)
-					StartCoroutine((MonoBehaviour)c, routine, "Start");
+					StartCoroutine((MonoBehaviour)c, routine);
 			}
 		}
 

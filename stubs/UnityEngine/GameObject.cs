@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.GameObject: a named object with a Transform and components, active state
-// cascading OnEnable/OnDisable, component look-ups, Find by name or path, tags and messages.
+// cascading OnEnable/OnDisable, component look-ups, finding by tag, and messages.
 using System;
 using System.Collections.Generic;
 
@@ -27,12 +27,6 @@ namespace UnityEngine
 			transformValue.gameObjectValue = this;
 			components.Add(transformValue);
 			Engine.RegisterObject(this);
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
 		}
 
 		public Transform transform
@@ -237,49 +231,7 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool received = false;
-			foreach (Transform t in new List<Transform>(transformValue.Subtree()))
-				received |= Engine.Message(t.gameObjectValue, methodName, parameter);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
 		// ---- find ----
-
-		public static GameObject Find(string name)
-		{
-			if (name is null)
-				return null;
-			string[] parts = name.Trim('/').Split('/');
-			bool rooted = name.StartsWith("/");
-			foreach (GameObject go in Engine.LiveObjects())
-			{
-				if (!go.activeInHierarchy || go.name != parts[parts.Length - 1])
-					continue;
-				Transform t = go.transformValue;
-				bool match = true;
-				for (int i = parts.Length - 2; i >= 0 && match; i--)
-				{
-					t = t.parentValue;
-					match = t is not null && t.gameObjectValue.name == parts[i];
-				}
-				if (match && (!rooted || t.parentValue is null))
-					return go;
-			}
-			return null;
-		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{

@@ -39,11 +39,6 @@ namespace UnityEngine
 			return new Vector2(a.x * d, a.y * d);
 		}
 
-		public static Vector2 operator /(Vector2 a, float d)
-		{
-			return new Vector2(a.x / d, a.y / d);
-		}
-
 		public static bool operator ==(Vector2 a, Vector2 b)
 		{
 			return a.x == b.x && a.y == b.y;
@@ -157,17 +152,7 @@ namespace UnityEngine
 			return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		}
 
-		public static Vector3 operator -(Vector3 a)
-		{
-			return new Vector3(-a.x, -a.y, -a.z);
-		}
-
 		public static Vector3 operator *(Vector3 a, float d)
-		{
-			return new Vector3(a.x * d, a.y * d, a.z * d);
-		}
-
-		public static Vector3 operator *(float d, Vector3 a)
 		{
 			return new Vector3(a.x * d, a.y * d, a.z * d);
 		}
@@ -314,11 +299,6 @@ namespace UnityEngine
 			return Math.Abs(f);
 		}
 
-		public static int Abs(int i)
-		{
-			return Math.Abs(i);
-		}
-
 		public static float Min(float a, float b)
 		{
 			return a < b ? a : b;
@@ -327,11 +307,6 @@ namespace UnityEngine
 		public static int Min(int a, int b)
 		{
 			return a < b ? a : b;
-		}
-
-		public static float Max(float a, float b)
-		{
-			return a > b ? a : b;
 		}
 
 		public static int Max(int a, int b)
@@ -428,14 +403,6 @@ namespace UnityEngine
 	public struct Rect
 	{
 		public float x, y, width, height;
-
-		public Rect(float x, float y, float width, float height)
-		{
-			this.x = x;
-			this.y = y;
-			this.width = width;
-			this.height = height;
-		}
 	}
 
 	public struct Bounds

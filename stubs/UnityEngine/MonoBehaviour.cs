@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.MonoBehaviour: the game's scripts; coroutines and Invoke/InvokeRepeating.
+// Stand-in for UnityEngine.MonoBehaviour: the game's scripts; coroutines and Invoke.
 // The lifecycle methods (Awake, Start, Update...) are found by name and called by Engine.
 using System.Collections;
 
@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			return Engine.StartCoroutine(this, routine, null);
+			return Engine.StartCoroutine(this, routine);
 		}
 
 		public Coroutine StartCoroutine(string methodName)
@@ -25,22 +25,12 @@ namespace UnityEngine
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			return Engine.StartCoroutine(this, routine, methodName);
+			return Engine.StartCoroutine(this, routine);
 		}
 
 		public void StopCoroutine(Coroutine routine)
 		{
 			Engine.StopCoroutines(this, c => c == routine);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Engine.StopCoroutines(this, c => c.root == routine);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			Engine.StopCoroutines(this, c => c.methodName == methodName);
 		}
 
 		public void StopAllCoroutines()
@@ -50,27 +40,12 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time)
 		{
-			Engine.AddInvoke(this, methodName, time, -1f);
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Engine.AddInvoke(this, methodName, time, repeatRate);
-		}
-
-		public void CancelInvoke()
-		{
-			Engine.CancelInvokes(this, null);
+			Engine.AddInvoke(this, methodName, time);
 		}
 
 		public void CancelInvoke(string methodName)
 		{
 			Engine.CancelInvokes(this, methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Engine.IsInvoking(this, methodName);
 		}
 
 	}

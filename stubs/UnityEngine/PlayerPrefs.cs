@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.PlayerPrefs: ints, floats and strings kept in memory and written through
+// Stand-in for UnityEngine.PlayerPrefs: ints and strings kept in memory and written through
 // to playerprefs.json in Application.persistentDataPath.
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +11,6 @@ namespace UnityEngine
 		sealed class Store
 		{
 			public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-			public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
 			public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
 		}
 
@@ -54,12 +53,6 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			float v;
-			return Prefs.floats.TryGetValue(key, out v) ? v : defaultValue;
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 		{
 			string v;
@@ -75,13 +68,12 @@ namespace UnityEngine
 
 		public static bool HasKey(string key)
 		{
-			return Prefs.ints.ContainsKey(key) || Prefs.floats.ContainsKey(key) || Prefs.strings.ContainsKey(key);
+			return Prefs.ints.ContainsKey(key) || Prefs.strings.ContainsKey(key);
 		}
 
 		static void Remove(string key)
 		{
 			Prefs.ints.Remove(key);
-			Prefs.floats.Remove(key);
 			Prefs.strings.Remove(key);
 		}
 

@@ -164,12 +164,6 @@ namespace UnityEngine
 			set { localRotationValue = parentValue is null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 localEulerAngles
 		{
 			get { return localRotation.eulerAngles; }

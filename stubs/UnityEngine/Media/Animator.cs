@@ -118,7 +118,6 @@ namespace UnityEngine
 		public void SetTrigger(string name) { Set(StringToHash(name), true, name); }
 		public void SetTrigger(int id) { Set(id, true, null); }
 		public void ResetTrigger(string name) { Set(StringToHash(name), false, name); }
-		public void ResetTrigger(int id) { Set(id, false, null); }
 		public void SetBool(string name, bool value) { Set(StringToHash(name), value, name); }
 		public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
 		public void SetInteger(string name, int value) { Set(StringToHash(name), value, name); }

@@ -124,11 +124,6 @@ namespace UnityEngine
 			return Uri.EscapeDataString(s);
 		}
 
-		public string url
-		{
-			get { return m_Url; }
-		}
-
 		public float progress
 		{
 			get { return Math.Min(1f, (Time.frameCount - startFrame) / (float)FramesToLoad); }

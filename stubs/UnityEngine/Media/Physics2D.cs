@@ -1,5 +1,5 @@
-// Stand-ins for Unity's colliders and Physics2D: colliders hold their shape and answer point and
-// bounds queries from their transform; Physics2D.Raycast tests the live colliders. No physics runs.
+// Stand-ins for Unity's colliders and Physics2D: colliders hold their shape and answer bounds
+// queries from their transform; Physics2D.Raycast tests the live colliders. No physics runs.
 using System;
 
 namespace UnityEngine
@@ -15,8 +15,6 @@ namespace UnityEngine
 		}
 
 		public abstract Bounds bounds { get; }
-
-		public abstract bool OverlapPoint(Vector2 point);
 
 		internal Vector3 World(Vector2 local)
 		{
@@ -51,13 +49,6 @@ namespace UnityEngine
 				return new Bounds(World(Vector2.zero), new Vector3(d, d, 0f));
 			}
 		}
-
-		public override bool OverlapPoint(Vector2 point)
-		{
-			Vector3 c = World(Vector2.zero);
-			float dx = point.x - c.x, dy = point.y - c.y, r = WorldRadius;
-			return dx * dx + dy * dy <= r * r;
-		}
 	}
 
 	public class PolygonCollider2D : Collider2D
@@ -86,19 +77,6 @@ namespace UnityEngine
 				return new Bounds((min + max) * 0.5f, max - min);
 			}
 		}
-
-		public override bool OverlapPoint(Vector2 point)
-		{
-			// Even-odd rule over the polygon's corners in world space.
-			bool inside = false;
-			for (int i = 0, j = points.Length - 1; i < points.Length; j = i++)
-			{
-				Vector3 a = World(points[i]), b = World(points[j]);
-				if ((a.y > point.y) != (b.y > point.y) && point.x < (b.x - a.x) * (point.y - a.y) / (b.y - a.y) + a.x)
-					inside = !inside;
-			}
-			return inside;
-		}
 	}
 
 	public class BoxCollider : Behaviour
@@ -112,7 +90,7 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		/// <summary>A zero direction tests the point itself; otherwise the ray is tested against the colliders' bounds.</summary>
+		/// <summary>The ray (a zero direction: the point itself) is tested against the colliders' bounds.</summary>
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
 		{
 			Collider2D best = null;
@@ -122,13 +100,7 @@ namespace UnityEngine
 				if (!c.enabled || !c.gameObject.activeInHierarchy)
 					continue;
 				float distance;
-				if (direction.x == 0f && direction.y == 0f)
-				{
-					if (!c.OverlapPoint(origin))
-						continue;
-					distance = 0f;
-				}
-				else if (!HitsBounds(c.bounds, origin, direction, out distance))
+				if (!HitsBounds(c.bounds, origin, direction, out distance))
 					continue;
 				if (distance < bestDistance)
 				{
@@ -142,6 +114,8 @@ namespace UnityEngine
 		static bool HitsBounds(Bounds b, Vector2 origin, Vector2 direction, out float distance)
 		{
 			float len = (float)Math.Sqrt(direction.x * direction.x + direction.y * direction.y);
+			if (len == 0f)
+				len = 1f;
 			float[] o = { origin.x, origin.y }, d = { direction.x / len, direction.y / len };
 			float[] lo = { b.min.x, b.min.y }, hi = { b.max.x, b.max.y };
 			float near = 0f, far = float.MaxValue;
