@@ -256,14 +256,6 @@ namespace Host
 			return dialog;
 		}
 
-		// a child showing a text
-		static GameObject Label(GameObject parent, string name, string text)
-		{
-			GameObject go = Child(parent, name);
-			go.AddComponent<TextMeshPro>().text = text;
-			return go;
-		}
-
 		static ShownInStates ShownIn(GameObject go, Animator animator, params string[] states)
 		{
 			GameObject parent = go.transform.parent.gameObject;

@@ -212,23 +212,23 @@ namespace Host
 			tk2dClippedSprite progressBar = Child<tk2dClippedSprite>(SlotButton, "progressBar");
 			progressBar.gameObject.SetActive(false);
 			Set(slot, "progressBar", progressBar);
-			Set(slot, "ComingSoonOverlay", Label(SlotButton, "ComingSoonOverlay", "Coming Soon"));
-			Set(slot, "disabledSprite", Label(SlotButton, "disabledSprite", "Tap to download"));
+			Set(slot, "ComingSoonOverlay", HiddenLabel<TextMeshPro>(SlotButton, "ComingSoonOverlay", "Coming Soon"));
+			Set(slot, "disabledSprite", HiddenLabel<TextMeshPro>(SlotButton, "disabledSprite", "Tap to download"));
 			SlotDownloadMinMaxBetMediator minMaxBet = Child<SlotDownloadMinMaxBetMediator>(SlotButton, "minMaxBet");
 			Fill(minMaxBet);
 			Set(slot, "minMaxBet", minMaxBet);
-			Set(slot, "FeaturedBanner", Label(SlotButton, "FeaturedBanner", "Featured"));
-			Set(slot, "goLeftNew", Label(SlotButton, "goLeftNew", "New"));
-			Set(slot, "goRightNew", Label(SlotButton, "goRightNew", "New"));
-			Set(slot, "goTopNew", Label(SlotButton, "goTopNew", "New"));
+			Set(slot, "FeaturedBanner", HiddenLabel<TextMeshPro>(SlotButton, "FeaturedBanner", "Featured"));
+			Set(slot, "goLeftNew", HiddenLabel<TextMeshPro>(SlotButton, "goLeftNew", "New"));
+			Set(slot, "goRightNew", HiddenLabel<TextMeshPro>(SlotButton, "goRightNew", "New"));
+			Set(slot, "goTopNew", HiddenLabel<TextMeshPro>(SlotButton, "goTopNew", "New"));
 			Fill(slot);
 
 			SceneButton = GridButton<SceneLobbyButton>("SceneButton");
 			SceneLobbyButton scene = SceneButton.GetComponent<SceneLobbyButton>();
 			Set(scene, "LockedSprite", Locked(SceneButton, scene));
-			Set(scene, "FeaturedBanner", Label(SceneButton, "FeaturedBanner", "Featured"));
-			Set(scene, "goLeftNew", Label(SceneButton, "goLeftNew", "New"));
-			Set(scene, "goRightNew", Label(SceneButton, "goRightNew", "New"));
+			Set(scene, "FeaturedBanner", HiddenLabel<TextMeshPro>(SceneButton, "FeaturedBanner", "Featured"));
+			Set(scene, "goLeftNew", HiddenLabel<TextMeshPro>(SceneButton, "goLeftNew", "New"));
+			Set(scene, "goRightNew", HiddenLabel<TextMeshPro>(SceneButton, "goRightNew", "New"));
 			Fill(scene);
 
 			SpecialButton = GridButton<SpecialLobbyButton>("SpecialButton");
@@ -236,7 +236,7 @@ namespace Host
 			AwardButton = GridButton<AwardButton>("AwardButton");
 			AwardButton award = AwardButton.GetComponent<AwardButton>();
 			Set(award, "m_CountdownText", Child<tk2dTextMesh>(AwardButton, "Countdown"));
-			Set(award, "m_CollectButton", Label(AwardButton, "Collect", "Collect"));
+			Set(award, "m_CollectButton", HiddenLabel<TextMeshPro>(AwardButton, "Collect", "Collect"));
 			Set(award, "m_FreeChipSound", new AudioClip { name = "free_chips", length = 1f });
 			Set(award, "m_FreeChipsReadySound", new AudioClip { name = "free_chips_ready", length = 1f });
 			Set(award, "readySprite", "award_ready");
@@ -271,15 +271,6 @@ namespace Host
 			Set(script, "LockedLevel", Text(locked, "LockedLevel", ""));
 			locked.SetActive(false);
 			return locked;
-		}
-
-		// a hidden child showing a text
-		static GameObject Label(GameObject parent, string name, string text)
-		{
-			GameObject go = Child(parent, name);
-			go.AddComponent<TextMeshPro>().text = text;
-			go.SetActive(false);
-			return go;
 		}
 
 		// ---- asset bundles (config/sc-bundles.json names them by file) ----

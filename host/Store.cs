@@ -226,14 +226,6 @@ namespace Host
 			go.AddComponent<OpenDialog>().dialog = dialog;
 			Button(go, go, "Open");
 		}
-
-		// a shown child with a text
-		static GameObject Label(GameObject parent, string name, string text)
-		{
-			GameObject go = Child(parent, name);
-			go.AddComponent<TextMeshPro>().text = text;
-			return go;
-		}
 	}
 
 	public static partial class Scenes

@@ -231,8 +231,8 @@ namespace Host
 				GameObject step = Child(ladder, "Step" + (i + 1));
 				steps[i] = step.AddComponent<HighCardPayoutElementView>();
 				Set(steps[i], "amountText", Child<TextMeshProUGUI>(step, "Amount"));
-				Set(steps[i], "currentSelector", VPLabel(step, "Selector", ">"));
-				Set(steps[i], "winningMark", VPLabel(step, "Won", "WON"));
+				Set(steps[i], "currentSelector", HiddenLabel<TextMeshProUGUI>(step, "Selector", ">"));
+				Set(steps[i], "winningMark", HiddenLabel<TextMeshProUGUI>(step, "Won", "WON"));
 			}
 			Set(hud, "HighCardPayoutElementView", steps);
 			Button cashOut = VPButton(hiLo, "CashOut", "CASH OUT", uic.Button_Click_EndHiLoGame);
@@ -271,10 +271,10 @@ namespace Host
 			Image face = Child<Image>(card, "Face");
 			face.gameObject.AddComponent<SpriteLabel>();
 			Set(view, "cardImage", face);
-			Set(view, "heldMark", VPLabel(card, "Held", "HELD"));
-			Set(view, "tripleBonusMark", VPLabel(card, "Bonus", "3X"));
-			Set(view, "wildMark", VPLabel(card, "Wild", "WILD"));
-			Set(view, "acesOrEightsMark", VPLabel(card, "AcesOrEights", "ACES OR EIGHTS"));
+			Set(view, "heldMark", HiddenLabel<TextMeshProUGUI>(card, "Held", "HELD"));
+			Set(view, "tripleBonusMark", HiddenLabel<TextMeshProUGUI>(card, "Bonus", "3X"));
+			Set(view, "wildMark", HiddenLabel<TextMeshProUGUI>(card, "Wild", "WILD"));
+			Set(view, "acesOrEightsMark", HiddenLabel<TextMeshProUGUI>(card, "AcesOrEights", "ACES OR EIGHTS"));
 			TextMeshProUGUI win = Child<TextMeshProUGUI>(card, "WinAmount");
 			win.gameObject.SetActive(false);
 			Set(view, "winAmountText", win);
@@ -322,15 +322,6 @@ namespace Host
 				texts[i] = Child<TextMeshProUGUI>(parent, names[i]);
 			}
 			return texts;
-		}
-
-		// a hidden child showing a text
-		static GameObject VPLabel(GameObject parent, string name, string text)
-		{
-			GameObject go = Child(parent, name);
-			go.AddComponent<TextMeshProUGUI>().text = text;
-			go.SetActive(false);
-			return go;
 		}
 
 		// a hidden screen: its shaded background first (AnimateScreenDefault fades it), then its title
