@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Casino_BlackJack;
 using Host;
 using UnityEngine;
@@ -47,30 +46,11 @@ namespace Casino.Tests
 			{
 				if (button.sceneName == "BlackJack")
 				{
-					Tap(PathOf(button.transform));
+					Tap(Player.PathOf(button.transform));
 					break;
 				}
 			}
 			Player.FramesUntil(() => Player.Visible(Deal) || Player.Visible(T + "/FreeChipsDialog"), "the blackjack table");
-		}
-
-		static string PathOf(Transform t)
-		{
-			string name = t.name;
-			Transform parent = t.parent;
-			int index = 0;
-			if (parent != null)
-			{
-				foreach (Transform sibling in parent)
-				{
-					if (sibling == t)
-						break;
-					if (sibling.name == t.name)
-						index++;
-				}
-			}
-			name += index > 0 ? "[" + index + "]" : "";
-			return parent == null ? name : PathOf(parent) + "/" + name;
 		}
 
 		/// <summary>Waits until the button can be tapped, then taps it.</summary>
@@ -295,22 +275,15 @@ namespace Casino.Tests
 			Tap(Hit);
 			WaitForContinue();
 			Assert.True(Shows(Hand0, "Bust"));
-			StringWriter log = new StringWriter();
-			TextWriter console = Console.Out;
-			Console.SetOut(log);
-			try
+			string log = Player.Logged(() =>
 			{
 				Tap(Continue);
 				Player.FramesUntil(() => Player.Visible(T + "/FreeChipsDialog"), "the free-chips dialog");
-			}
-			finally
-			{
-				Console.SetOut(console);
-			}
+			});
 			Assert.Equal(0, Balance);
 			Assert.False(Player.Visible(UI));
 			// RebuyManager's check logs the bust-out
-			Assert.Contains("bustout", log.ToString());
+			Assert.Contains("bustout", log);
 
 			// GET CHIPS opens the chip store; NO THANKS closes the offer and gives the table back
 			Tap(T + "/FreeChipsDialog/Btn_winfreechips");
@@ -404,19 +377,12 @@ namespace Casino.Tests
 			Player.Frames(30);
 			Assert.False(Player.Visible(Home + "/ConfirmDialog"));
 			Tap(Clear);
-			StringWriter log = new StringWriter();
-			TextWriter console = Console.Out;
-			Console.SetOut(log);
-			try
+			string log = Player.Logged(() =>
 			{
 				Player.Command("pause");
 				Player.Command("resume");
-			}
-			finally
-			{
-				Console.SetOut(console);
-			}
-			Assert.Contains("Analytics [Game/Session] Hands=1 {number: 1}", log.ToString());
+			});
+			Assert.Contains("Analytics [Game/Session] Hands=1 {number: 1}", log);
 			Tap(Home);
 			Player.FramesUntil(() => Player.InLobby, "the lobby");
 			Assert.Null(Host.Game.Find(T));

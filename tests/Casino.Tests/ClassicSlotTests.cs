@@ -47,7 +47,7 @@ namespace Casino.Tests
 		public void SlotButtonDownloadsThenOpensTheSlotUnlessLocked()
 		{
 			Player.StartToLobby();
-			string poker = PathOf(SlotButton("VideoPoker")), slot = PathOf(SlotButton("ClassicSlot"));
+			string poker = Player.PathOf(SlotButton("VideoPoker").transform), slot = Player.PathOf(SlotButton("ClassicSlot").transform);
 			Assert.Equal("5", Player.Text(poker + "/LockedSprite/LockedLevel"));
 			Player.Click(poker);
 			Player.Frames(30);
@@ -252,9 +252,9 @@ namespace Casino.Tests
 		static void OpenSlot()
 		{
 			Player.StartToLobby();
-			Player.Click(PathOf(SlotButton("ClassicSlot")));
+			Player.Click(Player.PathOf(SlotButton("ClassicSlot").transform));
 			Player.FramesUntil(() => SlotButton("ClassicSlot").Cached, "the slot's bundles cached");
-			Player.Click(PathOf(SlotButton("ClassicSlot")));
+			Player.Click(Player.PathOf(SlotButton("ClassicSlot").transform));
 			Player.FramesUntil(() => Slot.Instance != null && Player.Visible(Balance), "the slot scene");
 			Player.Frames(2);
 		}
@@ -289,19 +289,6 @@ namespace Casino.Tests
 		static LoadSlotButton SlotButton(string scene)
 		{
 			return UnityEngine.Object.FindObjectsOfType<LoadSlotButton>().First(b => b.slotSceneName == scene);
-		}
-
-		/// <summary>The path that the host's commands take ("Name[n]" for the n-th same-named).</summary>
-		static string PathOf(Component c)
-		{
-			List<string> parts = new List<string>();
-			for (Transform t = c.transform; t != null; t = t.parent)
-			{
-				IEnumerable<GameObject> level = t.parent == null ? Engine.RootObjects : t.parent.Cast<Transform>().Select(x => x.gameObject);
-				int index = level.TakeWhile(go => go != t.gameObject).Count(go => go.name == t.name);
-				parts.Insert(0, index == 0 ? t.name : t.name + "[" + index + "]");
-			}
-			return string.Join("/", parts);
 		}
 
 		/// <summary>The clips that the game's sound player is playing.</summary>

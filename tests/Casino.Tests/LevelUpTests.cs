@@ -93,14 +93,13 @@ namespace Casino.Tests
 			WaitForDialog("LevelUpNewGame");
 			Assert.Null(Host.Game.Find("ChipIcon(Clone)"));
 			// the game is asked to load once: no "level load in progress" or "already loaded" errors
-			System.IO.StringWriter log = new System.IO.StringWriter();
-			System.IO.TextWriter console = Console.Out;
-			Console.SetOut(log);
-			Tap("LevelUpNewGame", "PlayButton");
-			Player.FramesUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "VideoPoker", "the video poker scene");
-			Player.Frames(30);
-			Console.SetOut(console);
-			Assert.DoesNotContain("[error]", log.ToString());
+			string log = Player.Logged(() =>
+			{
+				Tap("LevelUpNewGame", "PlayButton");
+				Player.FramesUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "VideoPoker", "the video poker scene");
+				Player.Frames(30);
+			});
+			Assert.DoesNotContain("[error]", log);
 			Assert.Equal(ExceptionsAtStart, Engine.ExceptionCount);
 		}
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using MessageSystem;
 using UnityEngine;
 using Xunit;
@@ -25,18 +24,8 @@ namespace Casino.Tests
 		{
 			List<bool> received = new List<bool>();
 			MessageListener listener = m => received.Add(((TestEvent)m).Blocking);
-			StringWriter log = new StringWriter();
-			TextWriter console = Console.Out;
-			Console.SetOut(log);
-			try
-			{
-				GameEventBus.RegisterEventListener(typeof(TestEvent), listener, 1);
-			}
-			finally
-			{
-				Console.SetOut(console);
-			}
-			Assert.Contains(", 1)", log.ToString());
+			string log = Player.Logged(() => GameEventBus.RegisterEventListener(typeof(TestEvent), listener, 1));
+			Assert.Contains(", 1)", log);
 
 			GameEventBus.DispatchBlockingEvent(new TestEvent(true));
 			Assert.Equal(new[] { true }, received);

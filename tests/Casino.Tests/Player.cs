@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -149,6 +152,32 @@ namespace Casino.Tests
 		{
 			GameObject go = Host.Game.Find(path);
 			return go == null ? null : string.Join(" ", Host.Game.Texts(go));
+		}
+
+		/// <summary>The path of t that the host's commands take ("Name[n]" for the n-th of a name).</summary>
+		public static string PathOf(Transform t)
+		{
+			IEnumerable<Transform> level = t.parent == null ? Engine.RootObjects.Select(go => go.transform) : t.parent.Cast<Transform>();
+			int index = level.TakeWhile(x => x != t).Count(x => x.name == t.name);
+			string name = index == 0 ? t.name : t.name + "[" + index + "]";
+			return t.parent == null ? name : PathOf(t.parent) + "/" + name;
+		}
+
+		/// <summary>What the game writes to the console while act runs.</summary>
+		public static string Logged(Action act)
+		{
+			StringWriter log = new StringWriter();
+			TextWriter console = Console.Out;
+			Console.SetOut(log);
+			try
+			{
+				act();
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+			return log.ToString();
 		}
 	}
 }

@@ -31,22 +31,11 @@ namespace Casino.Tests
 			PersistentDataManager.ModifyChipCount(25000 - Chips);
 			Player.Frames(2);
 			Player.Click(LobbyButton);
-			Player.FramesUntil(() => Player.Text(LobbyButton + "/disabledSprite") != null && !Shown(LobbyButton + "/disabledSprite") && !Shown(LobbyButton + "/progressBar"), "the download");
+			Player.FramesUntil(() => Player.Text(LobbyButton + "/disabledSprite") != null && !Player.Visible(LobbyButton + "/disabledSprite") && !Player.Visible(LobbyButton + "/progressBar"), "the download");
 			Player.Click(LobbyButton);
-			Player.FramesUntil(() => Shown(UI + "DealButtons/Deal") && Text(UI + "DealButtons/Deal/Label") == "DEAL", "the video poker scene");
+			Player.FramesUntil(() => Player.Visible(UI + "DealButtons/Deal") && Player.Text(UI + "DealButtons/Deal/Label") == "DEAL", "the video poker scene");
 			Player.Wait(0.5f);
 			exceptions = Engine.ExceptionCount;
-		}
-
-		static string Text(string path)
-		{
-			return string.Join(" ", HostGame.Texts(HostGame.Find(path)));
-		}
-
-		static bool Shown(string path)
-		{
-			GameObject go = HostGame.Find(path);
-			return go != null && go.activeInHierarchy;
 		}
 
 		static void Click(string path)
@@ -71,7 +60,7 @@ namespace Casino.Tests
 			List<string> faces = new List<string>();
 			for (int i = 0; i < 5; i++)
 			{
-				faces.Add(Text(Cards + "[" + i + "]/Face"));
+				faces.Add(Player.Text(Cards + "[" + i + "]/Face"));
 			}
 			return faces;
 		}
@@ -112,14 +101,14 @@ namespace Casino.Tests
 		public void OpeningTheGameLoadsTheRulesAndShowsThePayTableForTheBet()
 		{
 			OpenVideoPoker();
-			Assert.Equal("Jacks or Better", Text(UI + "RuleLogo/Logo"));
-			Assert.Equal("ROYAL FLUSH 25,000 50,000 75,000 100,000 400,000", Text(UI + "PayTable/Row/Name") + " " + string.Join(" ", new[] { 1, 2, 3, 4, 5 }.Select(i => Text(UI + "PayTable/Row/Bet" + i))));
-			Assert.Equal("JACKS OR BETTER", Text(UI + "PayTable/Row(Clone)[7]/Name"));
-			Assert.Equal("100", Text(UI + "PayTable/Row(Clone)[7]/Bet1"));
-			Assert.Equal("100", Text(UI + "DealButtons/BetButtons/Bet"));
-			Assert.True(Shown(UI + "BetColumns/BetColumn1"));
-			Assert.Equal("DEAL", Text(UI + "DealButtons/Deal/Label"));
-			Assert.Equal("25,000", Text(UI + "TopBar/Balance/Text"));
+			Assert.Equal("Jacks or Better", Player.Text(UI + "RuleLogo/Logo"));
+			Assert.Equal("ROYAL FLUSH 25,000 50,000 75,000 100,000 400,000", Player.Text(UI + "PayTable/Row/Name") + " " + string.Join(" ", new[] { 1, 2, 3, 4, 5 }.Select(i => Player.Text(UI + "PayTable/Row/Bet" + i))));
+			Assert.Equal("JACKS OR BETTER", Player.Text(UI + "PayTable/Row(Clone)[7]/Name"));
+			Assert.Equal("100", Player.Text(UI + "PayTable/Row(Clone)[7]/Bet1"));
+			Assert.Equal("100", Player.Text(UI + "DealButtons/BetButtons/Bet"));
+			Assert.True(Player.Visible(UI + "BetColumns/BetColumn1"));
+			Assert.Equal("DEAL", Player.Text(UI + "DealButtons/Deal/Label"));
+			Assert.Equal("25,000", Player.Text(UI + "TopBar/Balance/Text"));
 			Assert.Equal(exceptions, Engine.ExceptionCount);
 		}
 
@@ -128,13 +117,13 @@ namespace Casino.Tests
 		{
 			OpenVideoPoker();
 			Click(UI + "DealButtons/BetButtons/BetUp");
-			Assert.Equal("200", Text(UI + "DealButtons/BetButtons/Bet"));
-			Assert.True(Shown(UI + "BetColumns/BetColumn2") && !Shown(UI + "BetColumns/BetColumn1"));
+			Assert.Equal("200", Player.Text(UI + "DealButtons/BetButtons/Bet"));
+			Assert.True(Player.Visible(UI + "BetColumns/BetColumn2") && !Player.Visible(UI + "BetColumns/BetColumn1"));
 			Click(UI + "DealButtons/BetButtons/BetDown");
-			Assert.Equal("100", Text(UI + "DealButtons/BetButtons/Bet"));
+			Assert.Equal("100", Player.Text(UI + "DealButtons/BetButtons/Bet"));
 			Click(UI + "DealButtons/BetButtons/MaxBet");
-			Assert.Equal("500", Text(UI + "DealButtons/BetButtons/Bet"));
-			Assert.True(Shown(UI + "BetColumns/BetColumn5"));
+			Assert.Equal("500", Player.Text(UI + "DealButtons/BetButtons/Bet"));
+			Assert.True(Player.Visible(UI + "BetColumns/BetColumn5"));
 
 			// 300 chips: max bet and a raise past 300 are refused, and the bet shows red
 			Click(UI + "DealButtons/BetButtons/BetDown");
@@ -142,16 +131,16 @@ namespace Casino.Tests
 			PersistentDataManager.ModifyChipCount(300 - Chips);
 			Click(UI + "DealButtons/BetButtons/MaxBet");
 			Click(UI + "DealButtons/BetButtons/BetUp");
-			Assert.Equal("300", Text(UI + "DealButtons/BetButtons/Bet"));
+			Assert.Equal("300", Player.Text(UI + "DealButtons/BetButtons/Bet"));
 			Assert.Equal(Color.red, HostGame.Find(UI + "DealButtons/BetButtons/Bet").GetComponent<TMPro.TMP_Text>().color);
 
 			// fewer chips than the smallest bet: Deal shows the out-of-chips screen and takes nothing
 			PersistentDataManager.ModifyChipCount(50 - Chips);
 			Click(UI + "DealButtons/Deal");
 			Engine.Frames(30);
-			Assert.True(Shown(UI + "OutOfChips"));
-			Assert.Equal("OUT OF CHIPS", Text(UI + "OutOfChips/TextBustMsg"));
-			Assert.Equal("FREE CHIPS", Text(UI + "OutOfChips/Btn_winfreechips/text"));
+			Assert.True(Player.Visible(UI + "OutOfChips"));
+			Assert.Equal("OUT OF CHIPS", Player.Text(UI + "OutOfChips/TextBustMsg"));
+			Assert.Equal("FREE CHIPS", Player.Text(UI + "OutOfChips/Btn_winfreechips/text"));
 			Assert.Equal(50, Chips);
 			Assert.Equal(exceptions, Engine.ExceptionCount);
 		}
@@ -164,7 +153,7 @@ namespace Casino.Tests
 			Assert.Equal(25000 - 100, Chips);
 			List<string> dealt = Faces();
 			Assert.Equal(new[] { "JACK_DIAMONDS", "JACK_HEARTS", "JACK_SPADES", "_3_CLUBS", "_5_DIAMONDS" }, dealt.OrderBy(f => f, StringComparer.Ordinal));
-			Assert.Equal("DRAW", Text(UI + "DealButtons/Deal/Label"));
+			Assert.Equal("DRAW", Player.Text(UI + "DealButtons/Deal/Label"));
 			Assert.Equal(VideoPokerController.GameState.FIRSTDEAL, Scene<VideoPokerController>().CurrentGameState);
 			Assert.Equal(UI + "DealButtons/BetButtons/BetUp is not interactable\n", HostGame.Command("click " + UI + "DealButtons/BetButtons/BetUp"));
 
@@ -175,17 +164,17 @@ namespace Casino.Tests
 				Assert.Equal(dealt[i].StartsWith("JACK") ? dealt[i] : drawn[i], drawn[i]);
 			}
 			Assert.Equal(new[] { "JACK_DIAMONDS", "JACK_HEARTS", "JACK_SPADES", "KING_CLUBS", "_4_DIAMONDS" }, drawn.OrderBy(f => f, StringComparer.Ordinal));
-			Assert.Equal("3 OF A KIND WIN = 300", Text(UI + "WinningHand/Hand1"));
+			Assert.Equal("3 OF A KIND WIN = 300", Player.Text(UI + "WinningHand/Hand1"));
 			Assert.Equal(25000 + 200, Chips);
 			Assert.Equal(VideoPokerController.GameState.FINISHDEAL, Scene<VideoPokerController>().CurrentGameState);
-			Assert.True(Shown(UI + "DealButtons/Double"));
+			Assert.True(Player.Visible(UI + "DealButtons/Double"));
 
 			// a hand that pays nothing: back to waiting for the deal, nothing paid
 			DealStacked("_2_SPADES", "_7_HEARTS", "_9_DIAMONDS", "QUEEN_CLUBS", "_5_DIAMONDS");
 			HoldAndDraw(new string[0], "_3_CLUBS", "_4_HEARTS", "_8_SPADES", "_10_CLUBS", "KING_HEARTS");
-			Assert.False(Shown(UI + "WinningHand"));
+			Assert.False(Player.Visible(UI + "WinningHand"));
 			Assert.Equal(25000 + 100, Chips);
-			Assert.Equal("DEAL", Text(UI + "DealButtons/Deal/Label"));
+			Assert.Equal("DEAL", Player.Text(UI + "DealButtons/Deal/Label"));
 			Assert.Equal(VideoPokerController.GameState.WAITINGFORDEAL, Scene<VideoPokerController>().CurrentGameState);
 			Assert.Equal(exceptions, Engine.ExceptionCount);
 		}
@@ -211,18 +200,18 @@ namespace Casino.Tests
 			Click(UI + "DealButtons/Double");
 			Engine.Wait(1.5f);
 			Assert.Equal(25000 - 100, Chips);
-			Assert.Equal("High/Low Bonus", Text(UI + "HiLo/Title"));
+			Assert.Equal("High/Low Bonus", Player.Text(UI + "HiLo/Title"));
 			Assert.Equal(Scene<DeckController>().CurrentCards[0].GetCardID(), Faces()[0]);
-			Assert.True(Shown(Cards + "[1]/HIGHER") && Shown(Cards + "[1]/LOWER"));
+			Assert.True(Player.Visible(Cards + "[1]/HIGHER") && Player.Visible(Cards + "[1]/LOWER"));
 			Click(Guess(1, true));
 			Engine.Frame();
-			Assert.True(Shown(UI + "HiLo/payout_bar/Step2/Won"));
-			Assert.Equal("600", Text(UI + "HiLo/payout_bar/Step2/Amount"));
-			Assert.True(Shown(Cards + "[2]/HIGHER"));
+			Assert.True(Player.Visible(UI + "HiLo/payout_bar/Step2/Won"));
+			Assert.Equal("600", Player.Text(UI + "HiLo/payout_bar/Step2/Amount"));
+			Assert.True(Player.Visible(Cards + "[2]/HIGHER"));
 			Click(UI + "HiLo/CashOut");
 			Engine.Wait(1f);
 			Assert.Equal(25000 - 100 + 600, Chips);
-			Assert.Equal("DEAL", Text(UI + "DealButtons/Deal/Label"));
+			Assert.Equal("DEAL", Player.Text(UI + "DealButtons/Deal/Label"));
 
 			// the next win, a wrong guess: BUST, nothing paid
 			DealStacked("QUEEN_SPADES", "QUEEN_HEARTS", "QUEEN_DIAMONDS", "_3_CLUBS", "_5_DIAMONDS");
@@ -232,8 +221,8 @@ namespace Casino.Tests
 			Engine.Wait(1.5f);
 			Click(Guess(1, false));
 			Engine.Wait(1f);
-			Assert.Equal("BUST", Text(UI + "WinningHand/Extra"));
-			Assert.Equal("BACK", Text(UI + "HiLo/CashOut/Label"));
+			Assert.Equal("BUST", Player.Text(UI + "WinningHand/Extra"));
+			Assert.Equal("BACK", Player.Text(UI + "HiLo/CashOut/Label"));
 			Click(UI + "HiLo/CashOut");
 			Engine.Wait(1f);
 			Assert.Equal(25000 - 100 + 600 - 100, Chips);
@@ -244,36 +233,36 @@ namespace Casino.Tests
 		public void RulePanelChoosesAnotherRuleSetAndTheMenuOpensHowToPlayAndSettings()
 		{
 			OpenVideoPoker();
-			Assert.False(Shown(UI + "RulePanel/ScrollView"));
+			Assert.False(Player.Visible(UI + "RulePanel/ScrollView"));
 			Click(UI + "TopBar/BackButton");
 			Engine.Frames(10);
-			Assert.Equal("Deuces Wild", Text(UI + "RulePanel/ScrollView/Content/Rule2/Label"));
+			Assert.Equal("Deuces Wild", Player.Text(UI + "RulePanel/ScrollView/Content/Rule2/Label"));
 			Click(UI + "RulePanel/ScrollView/Content/Rule2");
 			Engine.Frames(10);
-			Assert.False(Shown(UI + "RulePanel/ScrollView"));
-			Assert.Equal("Deuces Wild", Text(UI + "RuleLogo/Logo"));
-			Assert.Equal("FOUR DEUCES", Text(UI + "PayTable/Row(Clone)[0]/Name"));
-			Assert.Equal("3 OF A KIND", Text(UI + "PayTable/Row(Clone)[8]/Name"));
+			Assert.False(Player.Visible(UI + "RulePanel/ScrollView"));
+			Assert.Equal("Deuces Wild", Player.Text(UI + "RuleLogo/Logo"));
+			Assert.Equal("FOUR DEUCES", Player.Text(UI + "PayTable/Row(Clone)[0]/Name"));
+			Assert.Equal("3 OF A KIND", Player.Text(UI + "PayTable/Row(Clone)[8]/Name"));
 
 			Click(UI + "MainMenu/HowToPlayButton");
 			Engine.Frames(30);
-			Assert.True(Shown(UI + "HowToPlay"));
-			Assert.StartsWith("All 2s are wild", Text(UI + "HowToPlay/Text"));
-			Assert.Equal("1/2", Text(UI + "HowToPlay/Page"));
+			Assert.True(Player.Visible(UI + "HowToPlay"));
+			Assert.StartsWith("All 2s are wild", Player.Text(UI + "HowToPlay/Text"));
+			Assert.Equal("1/2", Player.Text(UI + "HowToPlay/Page"));
 			Click(UI + "HowToPlay/NextButton");
-			Assert.Equal("2/2 Standard Poker Hands", Text(UI + "HowToPlay/Page") + " " + Text(UI + "HowToPlay/SubHeader"));
+			Assert.Equal("2/2 Standard Poker Hands", Player.Text(UI + "HowToPlay/Page") + " " + Player.Text(UI + "HowToPlay/SubHeader"));
 			Click(UI + "HowToPlay/CloseButton");
 			Engine.Frames(30);
-			Assert.False(Shown(UI + "HowToPlay"));
+			Assert.False(Player.Visible(UI + "HowToPlay"));
 
 			Click(UI + "TopBar/MenuButton");
 			Engine.Frames(30);
 			Click(UI + "DropDown/Settings");
 			Engine.Frames(30);
-			Assert.True(Shown(UI + "Settings") && !Shown(UI + "DropDown"));
+			Assert.True(Player.Visible(UI + "Settings") && !Player.Visible(UI + "DropDown"));
 			Click(UI + "Settings/CloseButton");
 			Engine.Frames(30);
-			Assert.False(Shown(UI + "Settings"));
+			Assert.False(Player.Visible(UI + "Settings"));
 			Assert.Equal(exceptions, Engine.ExceptionCount);
 		}
 
@@ -284,7 +273,7 @@ namespace Casino.Tests
 			DealStacked("_2_SPADES", "_7_HEARTS", "_9_DIAMONDS", "QUEEN_CLUBS", "_5_DIAMONDS");
 			Click(Lobby);
 			Engine.Frames(10);
-			Assert.True(Shown(Lobby + "/ConfirmDialog"));
+			Assert.True(Player.Visible(Lobby + "/ConfirmDialog"));
 			Click(Lobby + "/ConfirmDialog/StayButton");
 			HoldAndDraw(new string[0], "_3_CLUBS", "_4_HEARTS", "_8_SPADES", "_10_CLUBS", "KING_HEARTS");
 			Click(Lobby);
