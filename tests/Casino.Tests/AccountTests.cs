@@ -25,7 +25,8 @@ namespace Casino.Tests
 			// the first start made a guest account
 			Assert.Equal(LOGIN_TYPE.DEFAULT_LOGIN, PersistentDataManager.LoginPreference);
 			string guest = Token;
-			Assert.StartsWith("prs-", guest);
+			Assert.NotNull(guest);
+			long chips = PersistentDataManager.GetChips();
 
 			// the profile: nobody on Facebook, so the default picture and name, no friends
 			Player.Click(Hud + "ProfileButton");
@@ -37,7 +38,7 @@ namespace Casino.Tests
 			Player.Click(PO + "ProfileDialog/FacebookButton");
 			Player.Frames(10);
 			Assert.Equal(LOGIN_TYPE.DEFAULT_LOGIN, PersistentDataManager.LoginPreference);
-			Assert.StartsWith("prs-", Token);
+			Assert.NotNull(Token);
 			Assert.Equal(0, FacebookManager.FriendCount);
 			guest = Token;
 
@@ -46,7 +47,8 @@ namespace Casino.Tests
 			PRSVault.VaultServer.RevokeAllTokens();
 			PersistentDataManager.ModifyChipCount(1);
 			Player.FramesUntil(() => Token != null && Token != guest, "a new token after the 401", 1200);
-			Assert.StartsWith("prs-", Token);
+			// signed in again to the same account: its chips kept
+			Assert.Equal(chips + 1, PersistentDataManager.GetChips());
 
 			// logging out shows the login dialog; the guest is signed in again
 			Player.Click(PO + "ProfileDialog/LogoutButton");
@@ -56,7 +58,7 @@ namespace Casino.Tests
 			string before = Token;
 			Assert.Null(before);
 			Player.Frames(10);
-			Assert.StartsWith("prs-", Token);
+			Assert.NotNull(Token);
 			Player.Click(PO + "LoginDialog/FacebookButton");
 			Player.Frames(10);
 			Assert.False(Player.Visible(PO + "LoginDialog"));

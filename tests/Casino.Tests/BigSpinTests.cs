@@ -26,9 +26,7 @@ namespace Casino.Tests
 		static void StartWithDailyDue()
 		{
 			FirstPlay();
-			string dayAgo = DateTime.UtcNow.AddHours(-25).ToString();
-			PersistentDataManager.AddBlobData(SaveDataKeys.BlobID, SaveDataKeys.lastRewardKey, dayAgo);
-			DailySpinWatcher.UpdateCachedTime(dayAgo);
+			DailySpinDue();
 			NewStart();
 		}
 

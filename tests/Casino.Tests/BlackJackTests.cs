@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Casino_BlackJack;
 using Host;
 using UnityEngine;
@@ -30,6 +31,12 @@ namespace Casino.Tests
 		static int Balance
 		{
 			get { return BackendFactory.GetBackendInstance().GetCurrentBalance(); }
+		}
+
+		// the hands that the table counts for the next Session analytics event
+		static int HandsCounted
+		{
+			get { return (int)typeof(BJLobbyController).GetField("handTotal", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null); }
 		}
 
 		/// <summary>From the start to the lobby, then the lobby's BlackJack button, until the table takes bets.</summary>
@@ -377,12 +384,11 @@ namespace Casino.Tests
 			Player.Frames(30);
 			Assert.False(Player.Visible(Home + "/ConfirmDialog"));
 			Tap(Clear);
-			string log = Player.Logged(() =>
-			{
-				Player.Command("pause");
-				Player.Command("resume");
-			});
-			Assert.Contains("Analytics [Game/Session] Hands=1 {number: 1}", log);
+			// the hand is counted for the session; a pause reports the count and starts it again
+			Assert.Equal(1, HandsCounted);
+			Player.Command("pause");
+			Player.Command("resume");
+			Assert.Equal(0, HandsCounted);
 			Tap(Home);
 			Player.FramesUntil(() => Player.InLobby, "the lobby");
 			Assert.Null(Host.Game.Find(T));

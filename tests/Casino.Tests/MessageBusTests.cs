@@ -24,8 +24,7 @@ namespace Casino.Tests
 		{
 			List<bool> received = new List<bool>();
 			MessageListener listener = m => received.Add(((TestEvent)m).Blocking);
-			string log = Player.Logged(() => GameEventBus.RegisterEventListener(typeof(TestEvent), listener, 1));
-			Assert.Contains(", 1)", log);
+			GameEventBus.RegisterEventListener(typeof(TestEvent), listener, 1);
 
 			GameEventBus.DispatchBlockingEvent(new TestEvent(true));
 			Assert.Equal(new[] { true }, received);

@@ -84,6 +84,17 @@ namespace Casino.Tests
 			Host.Game.Boot();
 		}
 
+		/// <summary>
+		/// Makes the daily spin due on the next start: the last one, saved as the game saves it, a
+		/// day and an hour ago.
+		/// </summary>
+		public static void DailySpinDue()
+		{
+			string dayAgo = DateTime.UtcNow.AddHours(-25).ToString();
+			PersistentDataManager.AddBlobData(SaveDataKeys.BlobID, SaveDataKeys.lastRewardKey, dayAgo);
+			DailySpinWatcher.UpdateCachedTime(dayAgo);
+		}
+
 		/// <summary>The lobby is open and settled.</summary>
 		public static bool InLobby
 		{

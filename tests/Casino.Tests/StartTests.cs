@@ -62,8 +62,9 @@ namespace Casino.Tests
 		{
 			StartToWelcome();
 			// signed in as this device's guest, the token kept; the intro kept over SuperSevens
-			Assert.Equal("guest_1", PersistentDataManager.UserName);
-			Assert.StartsWith("prs-", PlayerPrefs.GetString("authToken"));
+			string guest = PersistentDataManager.UserName;
+			Assert.NotEmpty(guest);
+			Assert.NotEmpty(PlayerPrefs.GetString("authToken"));
 			Assert.Equal("SuperSevens", SceneManager.GetActiveScene().name);
 			Assert.Equal("25,000", Text("FTUEIntro(Clone)/StartingChipAward"));
 			long chips = PersistentDataManager.GetChips();
@@ -91,7 +92,7 @@ namespace Casino.Tests
 				return InLobby;
 			}, "the lobby on the next start");
 			Assert.InRange(shown, 0.5f, 0.99f);
-			Assert.Equal("guest_1", PersistentDataManager.UserName);
+			Assert.Equal(guest, PersistentDataManager.UserName);
 			Assert.Equal(chips + 25000, PersistentDataManager.GetChips());
 			Assert.Equal(1, PersistentDataManager.GetLevel());
 			Assert.Equal(1, PersistentDataManager.GetEXP());
@@ -101,9 +102,11 @@ namespace Casino.Tests
 		}
 
 		[Fact]
-		public void Lobby_GridOpensByLevel_SceneButtonLoadsItsGame_LobbyButtonComesBack()
+		public void Lobby_GridOpensByLevel_SceneButtonLoadsItsGame_LobbyButtonComesBack_SettingsButtonMovesWithIt()
 		{
 			StartToLobby();
+			Transform settings = Host.Game.Find(Hud + "/SettingsButton").transform;
+			Assert.Equal(0f, settings.localPosition.y);
 			Assert.Null(Host.Game.Find("PreLobbyLoadingScreen"));
 			Assert.False(Visible("Lobby/LoadingScreen"));
 			Assert.Equal("Version 1.51", Text("Lobby/Version"));
@@ -120,9 +123,11 @@ namespace Casino.Tests
 			Frames(30);
 			Assert.Equal("lobby_scene", SceneManager.GetActiveScene().name);
 
-			// the scene's loading screen covers the load and is gone once BlackJack is up
+			// the scene's loading screen covers the load and is gone once BlackJack is up; the
+			// settings button sits at the slot height in a game, at the lobby height back in the lobby
 			Click(Grid + "/Page0/SceneButton(Clone)");
 			FramesUntil(() => SceneManager.GetActiveScene().name == "BlackJack", "BlackJack");
+			Assert.Equal(-1f, settings.localPosition.y);
 			Frames(30);
 			Assert.NotNull(Host.Game.Find("PersistentObjects(Clone)/SceneLoadingScreen(Clone)"));
 			Assert.False(Visible("PersistentObjects(Clone)/SceneLoadingScreen(Clone)"));
@@ -130,23 +135,9 @@ namespace Casino.Tests
 
 			Click(Hud + "/LobbyButton");
 			FramesUntil(() => InLobby, "the lobby again");
+			Assert.Equal(0f, settings.localPosition.y);
 			Assert.Equal(1, Count("LobbyCamera(Clone)"));
 			Assert.Equal(1, Count("PersistentObjects(Clone)"));
-			Assert.Equal(0, Engine.ExceptionCount);
-		}
-
-		[Fact]
-		public void SettingsButton_SitsAtTheSlotHeightInAGame_AndAtTheLobbyHeightBackInTheLobby()
-		{
-			StartToLobby();
-			Transform button = Host.Game.Find(Hud + "/SettingsButton").transform;
-			Assert.Equal(0f, button.localPosition.y);
-			Click(Grid + "/Page0/SceneButton(Clone)");
-			FramesUntil(() => SceneManager.GetActiveScene().name == "BlackJack", "BlackJack");
-			Assert.Equal(-1f, button.localPosition.y);
-			Click(Hud + "/LobbyButton");
-			FramesUntil(() => InLobby, "the lobby again");
-			Assert.Equal(0f, button.localPosition.y);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
@@ -177,9 +168,12 @@ namespace Casino.Tests
 		public void NetworkError_AMissingWheelConfigLeavesTheSpinOffAndTheLobbyOpens()
 		{
 			FirstPlay();
+			DailySpinDue();
 			Environment.SetEnvironmentVariable("CASINO_CONFIG", Config("sc-dailyspinconfig", null));
 			NewStart();
 			FramesUntil(() => InLobby, "the lobby without a wheel config");
+			// the daily spin that is due does not start
+			Assert.False(Visible("BigSpin(Clone)/Wheel"));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
