@@ -13,12 +13,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName)
 		{
-			return StartCoroutine(methodName, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			object result = Engine.CallByName(this, methodName, value, true);
+			object result = Engine.CallByName(this, methodName, null, true);
 			IEnumerator routine = result as IEnumerator;
 			if (routine is null)
 			{
