@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
+using System.Reflection;
 using Casino_BlackJack;
 using Host;
 using UnityEngine;
@@ -33,6 +33,12 @@ namespace Casino.Tests
 			get { return BackendFactory.GetBackendInstance().GetCurrentBalance(); }
 		}
 
+		// the hands that the table counts for the next Session analytics event
+		static int HandsCounted
+		{
+			get { return (int)typeof(BJLobbyController).GetField("handTotal", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null); }
+		}
+
 		/// <summary>From the start to the lobby, then the lobby's BlackJack button, until the table takes bets.</summary>
 		static void OpenTable(int chips = 0)
 		{
@@ -47,30 +53,11 @@ namespace Casino.Tests
 			{
 				if (button.sceneName == "BlackJack")
 				{
-					Tap(PathOf(button.transform));
+					Tap(Player.PathOf(button.transform));
 					break;
 				}
 			}
 			Player.FramesUntil(() => Player.Visible(Deal) || Player.Visible(T + "/FreeChipsDialog"), "the blackjack table");
-		}
-
-		static string PathOf(Transform t)
-		{
-			string name = t.name;
-			Transform parent = t.parent;
-			int index = 0;
-			if (parent != null)
-			{
-				foreach (Transform sibling in parent)
-				{
-					if (sibling == t)
-						break;
-					if (sibling.name == t.name)
-						index++;
-				}
-			}
-			name += index > 0 ? "[" + index + "]" : "";
-			return parent == null ? name : PathOf(parent) + "/" + name;
 		}
 
 		/// <summary>Waits until the button can be tapped, then taps it.</summary>
@@ -295,22 +282,15 @@ namespace Casino.Tests
 			Tap(Hit);
 			WaitForContinue();
 			Assert.True(Shows(Hand0, "Bust"));
-			StringWriter log = new StringWriter();
-			TextWriter console = Console.Out;
-			Console.SetOut(log);
-			try
+			string log = Player.Logged(() =>
 			{
 				Tap(Continue);
 				Player.FramesUntil(() => Player.Visible(T + "/FreeChipsDialog"), "the free-chips dialog");
-			}
-			finally
-			{
-				Console.SetOut(console);
-			}
+			});
 			Assert.Equal(0, Balance);
 			Assert.False(Player.Visible(UI));
 			// RebuyManager's check logs the bust-out
-			Assert.Contains("bustout", log.ToString());
+			Assert.Contains("bustout", log);
 
 			// GET CHIPS opens the chip store; NO THANKS closes the offer and gives the table back
 			Tap(T + "/FreeChipsDialog/Btn_winfreechips");
@@ -410,19 +390,11 @@ namespace Casino.Tests
 			Player.Frames(30);
 			Assert.False(Player.Visible(Home + "/ConfirmDialog"));
 			Tap(Clear);
-			StringWriter log = new StringWriter();
-			TextWriter console = Console.Out;
-			Console.SetOut(log);
-			try
-			{
-				Player.Command("pause");
-				Player.Command("resume");
-			}
-			finally
-			{
-				Console.SetOut(console);
-			}
-			Assert.Contains("Analytics [Game/Session] Hands=1 {number: 1}", log.ToString());
+			// the hand is counted for the session; a pause reports the count and starts it again
+			Assert.Equal(1, HandsCounted);
+			Player.Command("pause");
+			Player.Command("resume");
+			Assert.Equal(0, HandsCounted);
 			Tap(Home);
 			Player.FramesUntil(() => Player.InLobby, "the lobby");
 			Assert.Null(Host.Game.Find(T));
