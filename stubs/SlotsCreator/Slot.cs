@@ -138,7 +138,7 @@ public class Slot : MonoBehaviour
 			column.transform.SetParent(shownReels.transform, false);
 			for (int row = 0; row < reelHeight; row++)
 			{
-				Instantiate(symbolPrefabs[data.symbols[reel, row]], column.transform);
+				Instantiate(symbolPrefabs[data.symbols[reel, row]]).transform.SetParent(column.transform, false);
 			}
 		}
 	}
