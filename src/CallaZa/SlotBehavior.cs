@@ -107,10 +107,11 @@ namespace CallaZa
         /// </summary>
         public bool Spin ()
         {
-            bool free = GetComponent <FreeSpinsBehavior> () != null;
+            FreeSpinsBehavior freeSpins = GetComponent <FreeSpinsBehavior> ();
+            bool free = freeSpins != null;
             if (Spinning && free)
             {
-                GetComponent <FreeSpinsBehavior> ().AddFreeSpins (1);
+                freeSpins.AddFreeSpins (1);
             }
             if (Spinning || (!free && BackendFactory.GetBackendInstance ().GetCurrentBalance () < TotalBet))
             {
