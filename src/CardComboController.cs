@@ -297,6 +297,7 @@ public class CardComboController : MonoBehaviour
 						sortedCards[indexesToFill[lastDealedIndex]].CardValue = (Value)(int)(sortedCards[i].CardValue + 1);
 						sortedCards[indexesToFill[lastDealedIndex]].CardSuit = sortedCards[i].CardSuit;
 						lastDealedIndex++;
+						sortedCards.Sort();					//The filled wild moves into the gap, so a wider gap goes on from it
 					} else
 					{
 						break;
@@ -426,6 +427,7 @@ public class CardComboController : MonoBehaviour
 						sortedCards[indexesToFill[lastDealedIndex]].CardValue = (Value)(int)(sortedCards[i].CardValue + 1);
 						sortedCards[indexesToFill[lastDealedIndex]].CardSuit = sortedCards[i].CardSuit;
 						lastDealedIndex++;
+						sortedCards.Sort();					//The filled wild moves into the gap, so a wider gap goes on from it
 					}
 				}
 			}
@@ -433,7 +435,8 @@ public class CardComboController : MonoBehaviour
 		}
 		for (int i = 0; i < sortedCards.Count - 1; i++)							//Reduce card count by one for correct checking
 		{
-			if ((int)sortedCards[i].CardValue + 1 == (int)sortedCards[i + 1].CardValue)
+			// Wilds are left unfilled only past an ace-high run, so they stand below its lowest card.
+			if ((int)sortedCards[i].CardValue + 1 == (int)sortedCards[i + 1].CardValue || sortedCards[i + 1].CardSuit == Suit.JOKERWILD)
 			{
 				continue;
 			} else

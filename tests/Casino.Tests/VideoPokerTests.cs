@@ -320,6 +320,10 @@ namespace Casino.Tests
 			Assert.Equal("4 OF A KIND", Hand(1, "_2_CLUBS", "_7_HEARTS", "_7_SPADES", "_7_DIAMONDS", "KING_DIAMONDS"));
 			Assert.Equal("STRAIGHT", Hand(1, "_2_CLUBS", "ACE_HEARTS", "_3_SPADES", "_4_HEARTS", "_5_DIAMONDS"));
 			Assert.Equal("3 OF A KIND", Hand(1, "_2_CLUBS", "_7_HEARTS", "_7_SPADES", "_9_HEARTS", "KING_DIAMONDS"));
+			// two wilds fill a two-rank gap, or stand below an ace-high run
+			Assert.Equal("STRAIGHT", Hand(1, "_2_CLUBS", "_2_HEARTS", "_5_SPADES", "_8_HEARTS", "_9_DIAMONDS"));
+			Assert.Equal("STRAIGHT FLUSH", Hand(1, "_2_CLUBS", "_2_HEARTS", "_5_SPADES", "_8_SPADES", "_9_SPADES"));
+			Assert.Equal("STRAIGHT", Hand(1, "_2_CLUBS", "_2_HEARTS", "QUEEN_SPADES", "KING_HEARTS", "ACE_DIAMONDS"));
 			Assert.Equal("", Hand(1, "_3_CLUBS", "_7_HEARTS", "_7_SPADES", "_9_HEARTS", "KING_DIAMONDS"));
 
 			Assert.Equal("4 ACES", Hand(2, "ACE_CLUBS", "ACE_HEARTS", "ACE_SPADES", "ACE_DIAMONDS", "KING_DIAMONDS"));
