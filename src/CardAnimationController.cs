@@ -35,14 +35,14 @@ public class CardAnimationController : MonoBehaviour
 		currentActions = actionsToDo;
 		currentCallback = callback;
 		this.extraDelay = extraDelay;
-		StartCoroutine (DoAnimations ());
+		StartCoroutine (DoAnimations (cardsIndexesToOperate, currentActions, currentCallback, extraDelay));
 	}
 
 	/// <summary>
 	/// The wait comes after every card, including the last. For example, 5 cards at 0.25 s means
 	/// the callback runs 1.25 s plus extraDelay after the start.
 	/// </summary>
-	protected IEnumerator DoAnimations ()
+	protected IEnumerator DoAnimations (List<int> cardsIndexesToOperate, Action<int> currentActions, Action currentCallback, float extraDelay)
 	{
 		for (int i = 0; i < cardsIndexesToOperate.Count; i++)
 		{

@@ -162,9 +162,6 @@ public class DeckController : MonoBehaviour
         }
         else
         {
-            // Reseeds the generator from the frame count, so two draws in the same frame pick the
-            // same index.
-            Random.InitState(Time.renderedFrameCount);
             card = shuffledCards[Random.Range(0, shuffledCards.Count)];
         }
         shuffledCards.Remove(card);

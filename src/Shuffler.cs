@@ -8,9 +8,6 @@ public static class Shuffler {
         List<T> tempList = new List<T>(list);
         List<T> newList = new List<T>();
         
-        // Reseeds Unity's global random state, so two calls in the same frame give the same order
-        // and later Random calls follow this seed.
-        Random.InitState(Time.renderedFrameCount);
         while (tempList.Count > 0)
         {
             int ran = Random.Range(0, tempList.Count);

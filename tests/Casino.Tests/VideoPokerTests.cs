@@ -282,6 +282,32 @@ namespace Casino.Tests
 			Assert.Equal(exceptions, Engine.ExceptionCount);
 		}
 
+		[Fact]
+		public void DrawsInOneFramePickAtRandomAndASecondDealingKeepsItsOwnCallback()
+		{
+			OpenVideoPoker();
+			// two draws in one frame, each from the whole deck in the same order
+			DeckController deck = Scene<DeckController>();
+			deck.PrepareCards();
+			foreach (int i in new[] { 0, 1 })
+			{
+				deck.ShuffledCards.Clear();
+				deck.ShuffledCards.AddRange(deck.GameDeck.Cards);
+				deck.ChangeTheCard(i);
+			}
+			Assert.NotEqual(deck.CurrentCards[0].GetCardID(), deck.CurrentCards[1].GetCardID());
+
+			// a second dealing starts while the first is still turning its cards
+			CardAnimationController animation = Scene<CardAnimationController>();
+			List<string> calls = new List<string>();
+			animation.DealCards(new List<int> { 0, 1, 2 }, i => calls.Add("a" + i), () => calls.Add("a done"));
+			Engine.Frame();
+			animation.DealCards(new List<int> { 3 }, i => calls.Add("b" + i), () => calls.Add("b done"));
+			Engine.Wait(1.5f);
+			Assert.Equal(new[] { "a done", "a0", "a1", "a2", "b done", "b3" }, calls.OrderBy(c => c, StringComparer.Ordinal));
+			Assert.Equal(exceptions, Engine.ExceptionCount);
+		}
+
 		// the best hand of the five cards in a variant's rules (0 Jacks or Better, 1 Deuces Wild,
 		// 2 Bonus Poker), by its pay table name; "" when it pays nothing
 		static string Hand(int variant, params string[] ids)
