@@ -283,7 +283,7 @@ public class UIController : MonoBehaviour
         // top, [2] grid size, [3] grid position.
         CardsPanelRect.sizeDelta = CardsPanelRectLandscapeParameters.parameters[0];
         CombosGridLayout.cellSize = CombosGridLandscapeParameters.parameters[0];
-        CombosGridLayout.padding = new RectOffset((int)CombosGridLandscapeParameters.parameters[1].x, 0, (int)CombosGridPortraitParameters.parameters[1].y, 0);
+        CombosGridLayout.padding = new RectOffset((int)CombosGridLandscapeParameters.parameters[1].x, 0, (int)CombosGridLandscapeParameters.parameters[1].y, 0);
         RectTransform combosRectTransform = CombosGridLayout.GetComponent<RectTransform>();
         combosRectTransform.sizeDelta = CombosGridLandscapeParameters.parameters[2];
         combosRectTransform.anchoredPosition = CombosGridLandscapeParameters.parameters[3];
