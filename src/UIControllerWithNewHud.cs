@@ -782,8 +782,9 @@ public class UIControllerWithNewHud : MonoBehaviour
             yield return new WaitForSeconds(this.balanceFadeTime / 2);
         }
 
-        this.btnd.interactable = true;
-        this.btncb.interactable = true;
+        // A bonus payout leaves both buttons to the bonus sequence, which enables them after its callback.
+        this.btnd.interactable = isCalledFromButtonPress;
+        this.btncb.interactable = isCalledFromButtonPress;
 
         // For deal payouts the chip effect is left running.
         if (!isFromDeal)
