@@ -199,7 +199,7 @@ public class BlackjackWheelSpinModel
 			m_wheelModel = new WheelModel();
 			
 			// animations should be array, read into custom object
-			if( m_curWheelConfig["animation"] != null )
+			if( m_curWheelConfig.ContainsKey("animation") && m_curWheelConfig["animation"] != null )
 			{
 				m_wheelModel.InitAnimationData( m_curWheelConfig["animation"] );
 			}
@@ -228,7 +228,7 @@ public class BlackjackWheelSpinModel
 			m_wheelModel.NumSegments = numSegments;
 			// The declared segmentCount is only checked and logged; the count summed from the
 			// wedges is what gets used.
-			if( m_curWheelConfig["segmentCount"] is int && (int)m_curWheelConfig["segmentCount"] != m_wheelModel.NumSegments ){
+			if( m_curWheelConfig["segmentCount"] is long && (long)m_curWheelConfig["segmentCount"] != m_wheelModel.NumSegments ){
 				UnityEngine.Debug.LogErrorFormat("ERROR: Config specifies wheel segment count of {0}, actual wheel segment count {1}",
                                                 m_curWheelConfig["segmentCount"].ToString(), m_wheelModel.NumSegments);
 			}

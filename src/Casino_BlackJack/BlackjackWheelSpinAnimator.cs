@@ -201,8 +201,9 @@ public class BlackjackWheelSpinAnimator : MonoBehaviour {
 	{
 		float fSingleRotation = 0f;
 
-		//stop spinning after 20 seconds...
+		//stop spinning after 20 seconds, dropping the animations still queued...
 		if(m_fSpinTime > 20) {
+			m_vAnims.Clear();
 			SpinComplete();
 			return currentRotation - m_spinResult.FinalRotation;
 		}

@@ -361,6 +361,15 @@ namespace Casino.Tests
 					lit = wedge.transform.Find("Prize").GetComponent<TMPro.TextMeshPro>().text.Replace("\n", "");
 			Assert.Equal(Player.Text(T + "/BonusWheel/TotalBonusAmount/Amount").Replace(",", ""), lit);
 
+			// the next wheel (the variant's own config again) turns its own two-second spin only,
+			// none of the stopped one's (about 4 s to the prize paid)
+			Player.FramesUntil(() => Player.Visible(UI), "the table after the wheel");
+			GameplayController.Instance.TestWheel();
+			Player.FramesUntil(() => Player.Visible(T + "/BonusWheel/TapToSpin"), "the next wheel");
+			int before = Balance;
+			Tap(T + "/BonusWheel/TapToSpin");
+			Player.FramesUntil(() => Balance > before, "the next prize", 400);
+
 			// any peg of the winning wedge can be the stop (two per wedge here)
 			List<BlackjackSpinWheelWedgeMediator> wedges = new List<BlackjackSpinWheelWedgeMediator>(UnityEngine.Object.FindObjectsOfType<BlackjackSpinWheelWedgeMediator>());
 			wedges.Sort((a, b) => a.index.CompareTo(b.index));
@@ -372,6 +381,10 @@ namespace Casino.Tests
 				halves.Add(result.FinalRotation > wedges[0].RotationAroundWheel);
 			}
 			Assert.Equal(2, halves.Count);
+
+			// a config with no animation entry is still read
+			BlackjackWheelSpinModel.ConfigKey = System.Text.RegularExpressions.Regex.Replace(Scenes.WheelConfig, "\"animation\":\\[.*?\\],", "").Replace("\"chipAward\":1000", "\"chipAward\":2000");
+			Assert.Equal(2000, BlackjackWheelSpinModel.WheelData.Wedges[3].ChipAward);
 		}
 
 		[Fact]
