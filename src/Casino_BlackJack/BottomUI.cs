@@ -368,7 +368,8 @@ public class BottomUI : MonoBehaviour
 	private void ShowSplitButton(bool show)
 	{
 		buttonSplitGO.SetActive(show);
-		if(currentActiveButtons > 2)
+		// Split is counted only above Hit, Stand and a shown Double (which is set just before).
+		if(currentActiveButtons > (buttonDoubleGO.activeSelf ? 3 : 2))
 		{
 			currentActiveButtons += show ? 1 : -1;
 		}

@@ -144,9 +144,13 @@ namespace Casino.Tests
 			OpenTable();
 			int start = Balance;
 			Shoe(100); // player 7 4 against the dealer's 2 (9); then 9, 2, Q
+			// a layout for three play buttons, the third being Double or Split
+			Host.Game.Find(UI).GetComponent<BottomUI>().ButtonRuntimePositions = new[] { new ButtonPositions { buttonCount = 3, buttonNames = new[] { "ButtonHit", "ButtonStand", "?" }, buttonPositions = new[] { new Vector2(-200f, 0f), Vector2.zero, new Vector2(200f, 0f) } } };
 			Tap(Chip(100));
 			Tap(Deal);
 			Tap(Hit);
+			// Hit, Stand and Double (no split) took that layout
+			Assert.Equal(new Vector2(200f, 0f), Host.Game.Find(Double).GetComponent<tk2dCameraAnchor>().AnchorOffsetPixels);
 			Player.FramesUntil(() => Player.Text(Hand0 + "/Total/Value") == "20", "the hit card");
 			Tap(Stand);
 			WaitForContinue();
