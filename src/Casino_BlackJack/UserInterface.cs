@@ -97,14 +97,14 @@ namespace Casino_BlackJack
 
     void OnDisable()
     {
-      // Instance may already be gone during teardown.
+      // OnBustedOutEvent is static and outlives the controller; Instance may already be gone
+      // during teardown.
+      GameplayController.OnBustedOutEvent -= ShowFreeChipsDialog;
+      GameplayController.OnBustedOutEvent -= ShowHideBottomElementsUI;
       if (GameplayController.Instance != null)
       {
-        GameplayController.OnBustedOutEvent -= ShowFreeChipsDialog;
         GameplayController.Instance.OnConfirmInsureEvent -= ShowInsuringDialog;
         GameplayController.Instance.OnAdsCompleteEvent -= ShowHideBottomElementsUI;
-
-        GameplayController.OnBustedOutEvent -= ShowHideBottomElementsUI;
 
       }
     }
