@@ -127,9 +127,8 @@ namespace Casino_BlackJack
 			switch (m_state)
 			{
 			case DailySpinManager.DailySpinStates.WAITING_FOR_CONFIG:
-				// This leaves the config wait only when the config is NOT complete; a complete
-				// config keeps the state here.
-				if (!BlackjackWheelSpinModel.ConfigComplete)
+				// The config wait ends once the config is complete.
+				if (BlackjackWheelSpinModel.ConfigComplete)
 				{
 					m_state = DailySpinManager.DailySpinStates.OFF;
 				}
@@ -139,7 +138,7 @@ namespace Casino_BlackJack
 				{
 					BlackjackWheelSpinModel.ConfigKey = BlackJackGame.Instance.GetVariantInfo().wheelConfig.text;
 					//move the spin manager to the blackjack game zPosition to capture input
-					transform.SetPosZ(0f);
+					transform.SetPosZ(BlackjackGameZPosition);
 					// Reset sets the state back to OFF or WAITING_FOR_CONFIG, so this state keeps
 					// polling each frame.
 					Reset();
