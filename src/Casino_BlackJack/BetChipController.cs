@@ -322,13 +322,14 @@ namespace Casino_BlackJack
                 // Each chip starts 0.01 s after the one before, so the refresh waits until the
                 // last one lands.
                 longestTime += (k * 0.01f);
+                int chip = k;
                 HOTween.To(this.BetPreloadedChips[betIndex][k], this.chipMovementTime, new TweenParms().AutoKill(true)
                     .Delay(k * 0.01f).Ease(EaseType.Linear).NewProp("position", (Vector3)(isDealerHand ? this.dealerPosVector : this.playerPosVector))
                     .OnComplete(() =>
                     {
                         SFXPlayer.Instance.PlayClip(this.sfxChipBet);
                         // The callback fires only when the last chip's tween completes.
-                        if (k == betAmount - 1 && callback != null)
+                        if (chip == betAmount - 1 && callback != null)
                             callback();
                     }));
             }
@@ -361,7 +362,7 @@ namespace Casino_BlackJack
                 if (this.betCount[i] == this.BetTargetPosTransforms[i].BetChipsPoolAmount - 1)
                 {
                     // Skips merging when the next value's stack has no room either.
-                    if (this.betCount[i + 1] >= this.BetTargetPosTransforms[i].BetChipsPoolAmount - 1)
+                    if (this.betCount[i + 1] >= this.BetTargetPosTransforms[i + 1].BetChipsPoolAmount - 1)
                     {
                         continue;
                     }
