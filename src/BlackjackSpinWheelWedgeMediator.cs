@@ -199,8 +199,7 @@ public class BlackjackSpinWheelWedgeMediator : MonoBehaviour
             {
                 peg.transform.parent = null;
                 peg.enabled = false;
-                // This destroys only the sprite component, not the peg's GameObject.
-                Destroy(peg);
+                Destroy(peg.gameObject);
             }
             m_vPegs.Clear();
             m_vPegs = null;

@@ -756,9 +756,9 @@ namespace Casino_BlackJack
             this.DecksTransform.gameObject.SetActive(false);
             for (int i = 0; i < decksTransforms.Length; i++)
             {
-                // This puts the decks back in their spread layout, measured from 375 in steps of
-                // 150.
-                this.decksTransforms[i].localPosition = new Vector3(i > 3 ? -375 : 375 + (-150) * (i >= 3 ? i - 3 : i), 0, 0);
+                // This puts the decks back in their spread layout: 375, 225, 75, then -375, -225,
+                // -75.
+                this.decksTransforms[i].localPosition = new Vector3(i >= 3 ? -375 + 150 * (i - 3) : 375 + (-150) * i, 0, 0);
             }
         }
 

@@ -142,9 +142,8 @@ namespace Casino_BlackJack
 				}
 			}
 			
-			// With a non-string type, this returns the field, which is still null in the
-			// constructor, and Update would then throw.
-			return m_interpFunction;
+			// A null or non-string type takes the linear default, as an unknown name does.
+			return LinearInterp;
 		}
 	}
 	

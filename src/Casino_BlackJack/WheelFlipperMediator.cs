@@ -158,11 +158,11 @@ namespace Casino_BlackJack
 	
 	private void UpdateWedgesForCollision(float curRotation)
 	{
-		// Small wheels test every wedge. The list is shared here, so the Clear below would also
-		// empty m_vWedges if fewer than 5 wedges had been set before.
+		// Small wheels test every wedge, copied so that the Clear below never empties m_vWedges.
 		if(m_vWedges.Count < 5)
 		{
-			m_vWedgesForCollision = m_vWedges;
+			m_vWedgesForCollision.Clear();
+			m_vWedgesForCollision.AddRange(m_vWedges);
 			return;
 		}
 		
