@@ -215,6 +215,26 @@ namespace Casino.Tests
 			Assert.Equal("21", Player.Text(Dealer));
 			Assert.True(Shows(Hand0, "Lose"));
 			Assert.Equal(balance -= 100, Balance);
+			NextHand();
+
+			// five 25s and a 5, insured with two 25s and three 5s, lose: the dealer takes five 25s
+			// and one 5, the rest stays as the 65 of insurance
+			Tap(Clear);
+			for (int i = 0; i < 5; i++)
+				Tap(Chip(25));
+			Tap(Chip(5));
+			Shoe(1); // player K 4 against the dealer's A 9
+			Tap(Deal);
+			Tap(T + "/InsuranceDialog/ButtonInsure");
+			Tap(Stand);
+			WaitForContinue();
+			Assert.True(Shows(Hand0, "Lose"));
+			Assert.Equal(balance -= 195, Balance);
+			int fivesTaken = 0;
+			foreach (Transform chip in Host.Game.Find(T + "/BetChips/ChipPool").transform)
+				if (chip.name == "BetChip5(Clone)" && Math.Abs(chip.position.y - 400f) < 1f)
+					fivesTaken++;
+			Assert.Equal(1, fivesTaken);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
