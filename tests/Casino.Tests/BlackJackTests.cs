@@ -144,9 +144,13 @@ namespace Casino.Tests
 			OpenTable();
 			int start = Balance;
 			Shoe(100); // player 7 4 against the dealer's 2 (9); then 9, 2, Q
+			// a layout for three play buttons, the third being Double or Split
+			Host.Game.Find(UI).GetComponent<BottomUI>().ButtonRuntimePositions = new[] { new ButtonPositions { buttonCount = 3, buttonNames = new[] { "ButtonHit", "ButtonStand", "?" }, buttonPositions = new[] { new Vector2(-200f, 0f), Vector2.zero, new Vector2(200f, 0f) } } };
 			Tap(Chip(100));
 			Tap(Deal);
 			Tap(Hit);
+			// Hit, Stand and Double (no split) took that layout
+			Assert.Equal(new Vector2(200f, 0f), Host.Game.Find(Double).GetComponent<tk2dCameraAnchor>().AnchorOffsetPixels);
 			Player.FramesUntil(() => Player.Text(Hand0 + "/Total/Value") == "20", "the hit card");
 			Tap(Stand);
 			WaitForContinue();
@@ -211,6 +215,26 @@ namespace Casino.Tests
 			Assert.Equal("21", Player.Text(Dealer));
 			Assert.True(Shows(Hand0, "Lose"));
 			Assert.Equal(balance -= 100, Balance);
+			NextHand();
+
+			// five 25s and a 5, insured with two 25s and three 5s, lose: the dealer takes five 25s
+			// and one 5, the rest stays as the 65 of insurance
+			Tap(Clear);
+			for (int i = 0; i < 5; i++)
+				Tap(Chip(25));
+			Tap(Chip(5));
+			Shoe(1); // player K 4 against the dealer's A 9
+			Tap(Deal);
+			Tap(T + "/InsuranceDialog/ButtonInsure");
+			Tap(Stand);
+			WaitForContinue();
+			Assert.True(Shows(Hand0, "Lose"));
+			Assert.Equal(balance -= 195, Balance);
+			int fivesTaken = 0;
+			foreach (Transform chip in Host.Game.Find(T + "/BetChips/ChipPool").transform)
+				if (chip.name == "BetChip5(Clone)" && Math.Abs(chip.position.y - 400f) < 1f)
+					fivesTaken++;
+			Assert.Equal(1, fivesTaken);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
@@ -361,6 +385,15 @@ namespace Casino.Tests
 					lit = wedge.transform.Find("Prize").GetComponent<TMPro.TextMeshPro>().text.Replace("\n", "");
 			Assert.Equal(Player.Text(T + "/BonusWheel/TotalBonusAmount/Amount").Replace(",", ""), lit);
 
+			// the next wheel (the variant's own config again) turns its own two-second spin only,
+			// none of the stopped one's (about 4 s to the prize paid)
+			Player.FramesUntil(() => Player.Visible(UI), "the table after the wheel");
+			GameplayController.Instance.TestWheel();
+			Player.FramesUntil(() => Player.Visible(T + "/BonusWheel/TapToSpin"), "the next wheel");
+			int before = Balance;
+			Tap(T + "/BonusWheel/TapToSpin");
+			Player.FramesUntil(() => Balance > before, "the next prize", 400);
+
 			// any peg of the winning wedge can be the stop (two per wedge here)
 			List<BlackjackSpinWheelWedgeMediator> wedges = new List<BlackjackSpinWheelWedgeMediator>(UnityEngine.Object.FindObjectsOfType<BlackjackSpinWheelWedgeMediator>());
 			wedges.Sort((a, b) => a.index.CompareTo(b.index));
@@ -372,6 +405,10 @@ namespace Casino.Tests
 				halves.Add(result.FinalRotation > wedges[0].RotationAroundWheel);
 			}
 			Assert.Equal(2, halves.Count);
+
+			// a config with no animation entry is still read
+			BlackjackWheelSpinModel.ConfigKey = System.Text.RegularExpressions.Regex.Replace(Scenes.WheelConfig, "\"animation\":\\[.*?\\],", "").Replace("\"chipAward\":1000", "\"chipAward\":2000");
+			Assert.Equal(2000, BlackjackWheelSpinModel.WheelData.Wedges[3].ChipAward);
 		}
 
 		[Fact]
