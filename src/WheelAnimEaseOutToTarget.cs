@@ -73,7 +73,7 @@ public class WheelAnimEaseOutToTarget : WheelAnimRotateToTarget
     {
         // The interpolation function is assigned first: InterpInit's estimate of the ease-out
         // distance calls m_interpFunction.
-        m_interpFunction = GetInterpFunctionFromString(config[Interpolation_Key]);
+        m_interpFunction = GetInterpFunctionFromString(config.ContainsKey(Interpolation_Key) ? config[Interpolation_Key] : null);
         InterpInit(config);
     }
 
@@ -106,7 +106,7 @@ public class WheelAnimEaseOutToTarget : WheelAnimRotateToTarget
         {
             if (m_bUseCurrentAsTarget)
             {
-                m_fRotationTarget += curRotation;
+                m_fRotationTarget = OffsetRotation(curRotation, m_fRotationTarget);
             }
 
             // With no initial speed or no ease distance, the ease-out starts at once and measures

@@ -39,14 +39,14 @@ public class WheelAnimInterpolateRotateForDuration : WheelAnimation
 
 
     /// <summary>
-    /// The duration and interpolation are read before Init. Both config keys must be present, or
-    /// the indexer throws.
+    /// The duration and interpolation are read before Init. A missing duration keeps 1000 ms; the
+    /// interpolation key must be present, or the indexer throws.
     /// </summary>
     public WheelAnimInterpolateRotateForDuration(Dictionary<string, object> config)
     {
         if (config != null)
         {
-            m_lDuration = ConvertObjectToType<long>(config[Duration_Key], m_lDuration);
+            m_lDuration = ConvertObjectToType<long>(config.ContainsKey(Duration_Key) ? config[Duration_Key] : null, m_lDuration);
             m_interpFunction = GetInterpFunctionFromString(config[Interpolation_Key]);
 
             Init(config);

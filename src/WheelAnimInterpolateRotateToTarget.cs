@@ -38,7 +38,7 @@ public class WheelAnimInterpolateRotateToTarget : WheelAnimRotateToTarget
 		: base(config, result)
 	{
 		// Unknown or missing interpolation names fall back to the linear ease.
-		m_interpFunction = GetInterpFunctionFromString(config[Interpolation_Key]);
+		m_interpFunction = GetInterpFunctionFromString(config.ContainsKey(Interpolation_Key) ? config[Interpolation_Key] : null);
 		InterpInit(config);
 		CalculateInterpRotationDistance();
 	}
@@ -63,7 +63,7 @@ public class WheelAnimInterpolateRotateToTarget : WheelAnimRotateToTarget
 			{
 				// A "current" target is an offset from wherever the wheel sits on the first frame,
 				// so it can only be resolved here.
-				m_fRotationTarget += curRotation;
+				m_fRotationTarget = OffsetRotation(curRotation, m_fRotationTarget);
 			}
 
 			m_bFirstUpdate = false;

@@ -14,7 +14,7 @@ public class WheelAnimRotateForDuration : WheelAnimation
 		if (config != null)
 		{
 			// Init is skipped on a null config, so the default speed and direction stay.
-			m_lDuration = ConvertObjectToType<long>(config[WheelAnimation.Duration_Key] , m_lDuration);
+			m_lDuration = ConvertObjectToType<long>(config.ContainsKey(WheelAnimation.Duration_Key) ? config[WheelAnimation.Duration_Key] : null, m_lDuration);
 			Init( config );
 		}
 	}

@@ -28,7 +28,7 @@ public class WheelAnimRotateToTarget : WheelAnimation
 	{
 		if (config != null)
 		{
-            m_lMinDuration = ConvertObjectToType<long>(config[WheelAnimation.Duration_Key], m_lMinDuration);
+            m_lMinDuration = ConvertObjectToType<long>(config.ContainsKey(WheelAnimation.Duration_Key) ? config[WheelAnimation.Duration_Key] : null, m_lMinDuration);
 			Init(config);
 			InitTarget(config, result);
 		}
@@ -45,7 +45,7 @@ public class WheelAnimRotateToTarget : WheelAnimation
 		{
 			if (m_bUseCurrentAsTarget)
 			{
-				m_fRotationTarget += curRotation;
+				m_fRotationTarget = OffsetRotation(curRotation, m_fRotationTarget);
 			}
 		}
 		m_iTime += deltaT;
@@ -118,7 +118,7 @@ public class WheelAnimRotateToTarget : WheelAnimation
 	/// Wraps only once, so inputs are expected within one turn of the 0..360 range; exactly 360 is
 	/// left unchanged.
 	/// </summary>
-	float OffsetRotation(float rotation, float offset)
+	protected float OffsetRotation(float rotation, float offset)
 	{
 		float newRotation = rotation + offset;
 		if (newRotation > 360)

@@ -207,5 +207,32 @@ namespace Casino.Tests
 			// the wheel's rotation grows by the negative of each step (WheelSpinAnimator)
 			Assert.Equal(90f, ((95f - step) % 360f + 360f) % 360f, 1);
 		}
+
+		// plays an animation as WheelSpinAnimator does, 16 ms a frame, with no jump of a frame; the
+		// rotation it stops on
+		static float Play(WheelAnimation anim, float rotation)
+		{
+			for (int frame = 0; !anim.Complete(); frame++)
+			{
+				Assert.True(frame < 1000, "still turning at " + rotation);
+				float step = anim.Update(16, rotation);
+				Assert.True(Math.Abs(step) < 30f, "a step of " + step + " at " + rotation);
+				rotation = ((rotation - step) % 360f + 360f) % 360f;
+			}
+			return rotation;
+		}
+
+		[Fact]
+		public void WheelAnimations_WithoutDurationOrInterpolation_TakeTheDefaults_AndACurrentTargetPast360IsReached()
+		{
+			Play(Anim("{\"type\":\"rotateForDuration\",\"speed\":360.0}"), 0f);
+			Play(Anim("{\"type\":\"interpolateRotateForDuration\",\"speedFinal\":360.0,\"interpolationType\":\"linearEaseIn\"}"), 0f);
+			// 90 past a wheel at 300: it stops at 30
+			foreach (string type in new[] { "rotateToTarget", "interpolateRotateToTarget", "EaseOutToTarget" })
+			{
+				WheelAnimation anim = Anim("{\"type\":\"" + type + "\",\"speed\":360.0,\"targetType\":\"current\",\"rotationOffset\":90.0}");
+				Assert.Equal(30f, Play(anim, 300f), 0);
+			}
+		}
 	}
 }
