@@ -98,9 +98,8 @@ public class WheelNoMotionFlipperMediator : MonoBehaviour, IWheelFlipperMediator
 		// center wedge is only 2 wedges. 
 		if (m_vWedges.Count < 5)
 		{
-			// Assigns the caller's list itself, so a later Clear would empty it if the wheel were
-			// larger.
-			m_vWedgesForCollision = m_vWedges;
+			// A copy of the caller's list, so a later Clear for a larger wheel leaves it whole.
+			m_vWedgesForCollision = new List<SpinWheelWedgeMediator>(m_vWedges);
 		}
 		else
 		{

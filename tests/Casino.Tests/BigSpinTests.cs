@@ -181,6 +181,28 @@ namespace Casino.Tests
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
+		[Fact]
+		public void BoughtSpins_TwoWedgesThenEight_WithTheFlipperThatDoesNotMove()
+		{
+			StartToLobby();
+			long chips = PersistentDataManager.GetChips();
+			// the bought wheel configured with the no-motion flipper that the test wheel has
+			((System.Collections.Generic.Dictionary<string, object>)BigSpinDataModel.WheelConfigs[BigSpinConfigIDs.CONFIG_BOUGHT_1])["flipperType"] = "noMotion";
+			BigSpinDataModel.AddBoughtSpin(BigSpinConfigIDs.CONFIG_BOUGHT_1);
+			BigSpinDataModel.AddBoughtSpin(BigSpinConfigIDs.CONFIG_TEST, true);
+			int total = 0;
+			foreach (int wedges in new[] { 2, 8 })
+			{
+				FramesUntil(() => Visible(Collect), "the bought spin's Collect");
+				Assert.Equal(wedges, Host.Game.Find(Wheel + "/WheelHolder").transform.childCount);
+				total += BigSpinDataModel.TotalWinAmount;
+				Click(Collect);
+				FramesUntil(() => BigSpinDataModel.BigSpinIsOff, "the bought spin over");
+			}
+			Assert.Equal(chips + total, PersistentDataManager.GetChips());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
 		static WheelAnimation Anim(string json)
 		{
 			return WheelAnimFactory.CreateAnim((System.Collections.Generic.Dictionary<string, object>)MiniJSON.Json.Deserialize(json), new BigSpinResult());
