@@ -729,11 +729,11 @@ public class BigSpinDataModel
                 string psBlob = SaveDataKeys.BlobID;
                 string psKey = SaveDataKeys.lastRewardKey;
                 DateTime utcNow = DateTime.UtcNow;
-                // ToString() uses the current culture's date format.
-                PersistentDataManager.AddBlobData(psBlob, psKey, utcNow.ToString());
+                // The sortable form ("s", 2026-12-13T22:30:05) reads back in any culture.
+                PersistentDataManager.AddBlobData(psBlob, psKey, utcNow.ToString("s"));
 
                 DateTime resetTimeExpireDateTime = DateTime.UtcNow;
-                DailySpinWatcher.UpdateCachedTime(resetTimeExpireDateTime.ToString());
+                DailySpinWatcher.UpdateCachedTime(resetTimeExpireDateTime.ToString("s"));
 
                 // An FTUE spin clears both flags; the daily path below clears only DoDailySpin.
                 BigSpinDataModel.DoDailySpin = false;
@@ -749,8 +749,8 @@ public class BigSpinDataModel
             // INVALID_TYPE falls through to the daily path, so an unrecognised type still records
             // a daily reward time.
             default:
-                PersistentDataManager.AddBlobData(SaveDataKeys.BlobID, SaveDataKeys.lastRewardKey, DateTime.UtcNow.ToString());
-                DailySpinWatcher.UpdateCachedTime(DateTime.UtcNow.ToString());
+                PersistentDataManager.AddBlobData(SaveDataKeys.BlobID, SaveDataKeys.lastRewardKey, DateTime.UtcNow.ToString("s"));
+                DailySpinWatcher.UpdateCachedTime(DateTime.UtcNow.ToString("s"));
                 DoDailySpin = false;
                 break;
         }

@@ -113,7 +113,7 @@ public class DailySpinModel
 				
 				// Stores the UTC time of the spin; Init parses it back on the next launch to
 				// decide whether a new daily spin is due.
-				PersistentDataManager.AddBlobData(SaveDataKeys.BlobID, SaveDataKeys.lastRewardKey, DateTime.UtcNow.ToString());
+				PersistentDataManager.AddBlobData(SaveDataKeys.BlobID, SaveDataKeys.lastRewardKey, DateTime.UtcNow.ToString("s"));
 				
 			break;
 			
@@ -127,7 +127,7 @@ public class DailySpinModel
 			case CONFIG_KEY_FTUE:
 				Instance.m_iNumDailySpinsAvailable = 0;
 				
-				PersistentDataManager.AddBlobData(SaveDataKeys.BlobID, SaveDataKeys.lastRewardKey, DateTime.UtcNow.ToString());
+				PersistentDataManager.AddBlobData(SaveDataKeys.BlobID, SaveDataKeys.lastRewardKey, DateTime.UtcNow.ToString("s"));
 			break;
 		}
 	}

@@ -107,8 +107,8 @@ public class FTUEChipAwardMediator : MonoBehaviour
 
             // The same UTC time goes to the save blob and the daily spin cache, so both count the
             // next reward from this click.
-            PersistentDataManager.AddBlobData(SaveDataKeys.BlobID, SaveDataKeys.lastRewardKey, DateTime.UtcNow.ToString());
-            DailySpinWatcher.UpdateCachedTime(DateTime.UtcNow.ToString());
+            PersistentDataManager.AddBlobData(SaveDataKeys.BlobID, SaveDataKeys.lastRewardKey, DateTime.UtcNow.ToString("s"));
+            DailySpinWatcher.UpdateCachedTime(DateTime.UtcNow.ToString("s"));
             BigSpinDataModel.DoDailySpin = false;
 
             // Chip effects are sized by InitialChipValue even on the branch that adds zero chips.

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 using static Casino.Tests.Player;
@@ -102,6 +103,20 @@ namespace Casino.Tests
 			FramesUntil(() => InLobby, "the lobby with no spin due");
 			Assert.False(Visible(Wheel));
 			Assert.Equal(0, Engine.ExceptionCount);
+
+			// again on a device whose culture (and calendar) has changed since the spin
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+			try
+			{
+				NewStart();
+				FramesUntil(() => InLobby, "the lobby with no spin due, in another culture");
+				Assert.False(Visible(Wheel));
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 
 		[Fact]

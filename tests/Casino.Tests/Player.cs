@@ -90,7 +90,7 @@ namespace Casino.Tests
 		/// </summary>
 		public static void DailySpinDue()
 		{
-			string dayAgo = DateTime.UtcNow.AddHours(-25).ToString();
+			string dayAgo = DateTime.UtcNow.AddHours(-25).ToString("s");
 			PersistentDataManager.AddBlobData(SaveDataKeys.BlobID, SaveDataKeys.lastRewardKey, dayAgo);
 			DailySpinWatcher.UpdateCachedTime(dayAgo);
 		}
