@@ -571,7 +571,7 @@ public class BigSpinDataModel
             Instance.m_wheelModel.NumSegments = segmentCount;
 
             // validate against segment count in JSON
-            if (Instance.m_curWheelConfig["segmentCount"] is int && ((int)Instance.m_curWheelConfig["segmentCount"]) != Instance.m_wheelModel.NumSegments) {
+            if (Instance.m_curWheelConfig["segmentCount"] is long && ((long)Instance.m_curWheelConfig["segmentCount"]) != Instance.m_wheelModel.NumSegments) {
                 // A mismatch is only logged; NumSegments keeps the count summed from the wedges.
                 Debug.LogErrorFormat("ERROR: Config specifies wheel segment count of {0}, actual wheel segment count {1}",
                     Instance.m_curWheelConfig["segmentCount"].ToString(), Instance.m_wheelModel.NumSegments);

@@ -25,11 +25,11 @@ public class BigSpinManager : MonoBehaviour
 
     private void Awake()
     {
-        // A second copy removes only this component, not its GameObject, so the first instance
-        // keeps its state across scene loads.
+        // A second copy removes its whole GameObject, so the first instance keeps its state across
+        // scene loads and no duplicate wheel stays in the scene.
         if(_instance != null)
         {
-            Destroy(this);
+            Destroy(gameObject);
             return;
         }
         else

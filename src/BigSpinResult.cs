@@ -33,8 +33,8 @@ public class BigSpinResult
 		if (WinIndex >= 0 && WinIndex < wedgeMediators.Count)
 		{
 			SpinWheelWedgeMediator backgroundWedge = wedgeMediators[WinIndex];
-			// The int overload of Range excludes the max, so the last peg is never picked.
-			int randomPeg = UnityEngine.Random.Range(0, backgroundWedge.NumPegs - 1);
+			// The int overload of Range excludes the max, so any peg may be picked.
+			int randomPeg = UnityEngine.Random.Range(0, backgroundWedge.NumPegs);
 			// Shifts from the wedge centre to the middle of its first segment. Example: 4 pegs at
 			// 10 degrees gives -15.
 			float rotationToCenter = -(backgroundWedge.NumPegs * backgroundWedge.DegreesPerSegment) / 2 + backgroundWedge.DegreesPerSegment / 2;

@@ -28,9 +28,8 @@ public class DailySpinResult
 		{
 			SpinWheelWedgeMediator winMediator = wedgeMediators[WinIndex];
 			
-			// The int Range upper bound is exclusive, so the last peg index, NumPegs - 1, is never
-			// chosen.
-			int randomPegIndex = UnityEngine.Random.Range(0, winMediator.NumPegs - 1);
+			// The int Range upper bound is exclusive, so this picks any peg index up to NumPegs - 1.
+			int randomPegIndex = UnityEngine.Random.Range(0, winMediator.NumPegs);
 			
 			// Centres the peg span on the wedge. For 4 pegs at 10° each: -20 + 5 = -15, so index 0
 			// sits at -15° and index 2 at +5°.
