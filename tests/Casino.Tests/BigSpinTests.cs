@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 using static Casino.Tests.Player;
@@ -102,6 +103,20 @@ namespace Casino.Tests
 			FramesUntil(() => InLobby, "the lobby with no spin due");
 			Assert.False(Visible(Wheel));
 			Assert.Equal(0, Engine.ExceptionCount);
+
+			// again on a device whose culture (and calendar) has changed since the spin
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+			try
+			{
+				NewStart();
+				FramesUntil(() => InLobby, "the lobby with no spin due, in another culture");
+				Assert.False(Visible(Wheel));
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 
 		[Fact]
@@ -181,6 +196,34 @@ namespace Casino.Tests
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
+		[Fact]
+		public void BoughtSpins_TwoWedgesThenEight_WithTheFlipperThatDoesNotMove_ThenAWheelNoLongerConfiguredDoesNotSpin()
+		{
+			StartToLobby();
+			long chips = PersistentDataManager.GetChips();
+			// the bought wheel configured with the no-motion flipper that the test wheel has
+			((System.Collections.Generic.Dictionary<string, object>)BigSpinDataModel.WheelConfigs[BigSpinConfigIDs.CONFIG_BOUGHT_1])["flipperType"] = "noMotion";
+			BigSpinDataModel.AddBoughtSpin(BigSpinConfigIDs.CONFIG_BOUGHT_1);
+			BigSpinDataModel.AddBoughtSpin(BigSpinConfigIDs.CONFIG_TEST, true);
+			int total = 0;
+			foreach (int wedges in new[] { 2, 8 })
+			{
+				FramesUntil(() => Visible(Collect), "the bought spin's Collect");
+				Assert.Equal(wedges, Host.Game.Find(Wheel + "/WheelHolder").transform.childCount);
+				total += BigSpinDataModel.TotalWinAmount;
+				Click(Collect);
+				FramesUntil(() => BigSpinDataModel.BigSpinIsOff, "the bought spin over");
+			}
+			Assert.Equal(chips + total, PersistentDataManager.GetChips());
+			Assert.Equal(0, Engine.ExceptionCount);
+
+			// a spin kept for a wheel that the config no longer has: the last wheel does not spin again
+			BigSpinDataModel.AddBoughtSpin("aWheelNoLongerConfigured");
+			Frames(600);
+			Assert.False(Visible(Wheel));
+			Assert.Equal(chips + total, PersistentDataManager.GetChips());
+		}
+
 		static WheelAnimation Anim(string json)
 		{
 			return WheelAnimFactory.CreateAnim((System.Collections.Generic.Dictionary<string, object>)MiniJSON.Json.Deserialize(json), new BigSpinResult());
@@ -206,6 +249,33 @@ namespace Casino.Tests
 			Assert.True(toTarget.Complete());
 			// the wheel's rotation grows by the negative of each step (WheelSpinAnimator)
 			Assert.Equal(90f, ((95f - step) % 360f + 360f) % 360f, 1);
+		}
+
+		// plays an animation as WheelSpinAnimator does, 16 ms a frame, with no jump of a frame; the
+		// rotation it stops on
+		static float Play(WheelAnimation anim, float rotation)
+		{
+			for (int frame = 0; !anim.Complete(); frame++)
+			{
+				Assert.True(frame < 1000, "still turning at " + rotation);
+				float step = anim.Update(16, rotation);
+				Assert.True(Math.Abs(step) < 30f, "a step of " + step + " at " + rotation);
+				rotation = ((rotation - step) % 360f + 360f) % 360f;
+			}
+			return rotation;
+		}
+
+		[Fact]
+		public void WheelAnimations_WithoutDurationOrInterpolation_TakeTheDefaults_AndACurrentTargetPast360IsReached()
+		{
+			Play(Anim("{\"type\":\"rotateForDuration\",\"speed\":360.0}"), 0f);
+			Play(Anim("{\"type\":\"interpolateRotateForDuration\",\"speedFinal\":360.0,\"interpolationType\":\"linearEaseIn\"}"), 0f);
+			// 90 past a wheel at 300: it stops at 30
+			foreach (string type in new[] { "rotateToTarget", "interpolateRotateToTarget", "EaseOutToTarget" })
+			{
+				WheelAnimation anim = Anim("{\"type\":\"" + type + "\",\"speed\":360.0,\"targetType\":\"current\",\"rotationOffset\":90.0}");
+				Assert.Equal(30f, Play(anim, 300f), 0);
+			}
 		}
 	}
 }
