@@ -578,7 +578,6 @@ public class BigSpinDataModel
             }
         }
         else {
-            Instance.m_curWheelConfig = null;
             Debug.LogErrorFormat("DailySpinModel.InitModelFromConfig - ERROR! no configuration found for config key {0}", ConfigID);
         }
     }

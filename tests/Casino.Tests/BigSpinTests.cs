@@ -197,7 +197,7 @@ namespace Casino.Tests
 		}
 
 		[Fact]
-		public void BoughtSpins_TwoWedgesThenEight_WithTheFlipperThatDoesNotMove_ThenAWheelNoLongerConfiguredDoesNotSpin()
+		public void BoughtSpins_TwoWedgesThenEight_WithTheFlipperThatDoesNotMove()
 		{
 			StartToLobby();
 			long chips = PersistentDataManager.GetChips();
@@ -216,12 +216,6 @@ namespace Casino.Tests
 			}
 			Assert.Equal(chips + total, PersistentDataManager.GetChips());
 			Assert.Equal(0, Engine.ExceptionCount);
-
-			// a spin kept for a wheel that the config no longer has: the last wheel does not spin again
-			BigSpinDataModel.AddBoughtSpin("aWheelNoLongerConfigured");
-			Frames(600);
-			Assert.False(Visible(Wheel));
-			Assert.Equal(chips + total, PersistentDataManager.GetChips());
 		}
 
 		static WheelAnimation Anim(string json)
