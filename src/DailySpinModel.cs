@@ -380,11 +380,10 @@ public class DailySpinModel
 			
 			m_wheelModel.NumSegments = segmentCount;
 			
-			// MiniJSON gives whole numbers as long, so this int test may never pass and the
-			// cross-check may not run.
-			if (m_curWheelConfig["segmentCount"] is int)
+			// MiniJSON gives whole numbers as long.
+			if (m_curWheelConfig["segmentCount"] is long)
 			{
-				if ((int)m_curWheelConfig["segmentCount"] != m_wheelModel.NumSegments)
+				if ((long)m_curWheelConfig["segmentCount"] != m_wheelModel.NumSegments)
 				{
 					UnityEngine.Debug.LogErrorFormat("ERROR: Config specifies wheel segment count of {0}, actual wheel segment count {1}", m_curWheelConfig["segmentCount"].ToString(), m_wheelModel.NumSegments);
 				}
