@@ -46,7 +46,7 @@ public class AuthTokenManager
                         chain.ChainPolicy.RevocationFlag = X509RevocationFlag.EntireChain;
                         chain.ChainPolicy.RevocationMode = X509RevocationMode.Online;
                         chain.ChainPolicy.UrlRetrievalTimeout = new TimeSpan(0, 1, 0);
-                        chain.ChainPolicy.VerificationFlags = X509VerificationFlags.AllFlags;
+                        chain.ChainPolicy.VerificationFlags = X509VerificationFlags.NoFlag;
                         bool isChainValid = chain.Build((X509Certificate2)certificate);
                         if (!isChainValid)
                         {
@@ -56,7 +56,8 @@ public class AuthTokenManager
                     }
                 }
             }
-            return true;
+            // Chain errors were checked above; a name mismatch or a missing certificate is refused.
+            return (sslPolicyErrors & ~SslPolicyErrors.RemoteCertificateChainErrors) == SslPolicyErrors.None;
           };
 
         StudioBalanceService.SetEnvironment(env);

@@ -1,4 +1,8 @@
 using System;
+using System.Net;
+using System.Net.Security;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -64,6 +68,26 @@ namespace Casino.Tests
 			Assert.False(Player.Visible(PO + "LoginDialog"));
 			Assert.Equal(LOGIN_TYPE.DEFAULT_LOGIN, PersistentDataManager.LoginPreference);
 			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void TheServersCertificateIsTrustedOnlyWithoutPolicyErrors()
+		{
+			ServicePointManager.ServerCertificateValidationCallback = null;
+			Assert.NotNull(AuthTokenManager.instance);
+			RemoteCertificateValidationCallback check = ServicePointManager.ServerCertificateValidationCallback;
+			object request = WebRequest.Create("https://studiobalance.production.example/v1/chips");
+			using RSA key = RSA.Create(2048);
+			using X509Certificate2 certificate = new CertificateRequest("CN=studiobalance.production.example", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
+				.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(30));
+			using X509Chain built = new X509Chain();
+			built.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+			Assert.False(built.Build(certificate));
+
+			Assert.True(check(request, certificate, new X509Chain(), SslPolicyErrors.None));
+			// a self-signed (untrusted) chain, and a good chain for another host name
+			Assert.False(check(request, certificate, built, SslPolicyErrors.RemoteCertificateChainErrors));
+			Assert.False(check(request, certificate, new X509Chain(), SslPolicyErrors.RemoteCertificateNameMismatch));
 		}
 
 		void ToVideoPoker()
