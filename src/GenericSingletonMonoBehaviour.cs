@@ -29,7 +29,7 @@ public class GenericSingletonMonoBehaviour<T> : MonoBehaviour where T : Componen
         DontDestroyOnLoad(gameObject);
         if (_instance == null) {
             _instance = this as T;
-        } else {
+        } else if (_instance != this) {
             // A second copy is destroyed so only the first registered instance stays.
             Destroy(this.gameObject);
         }

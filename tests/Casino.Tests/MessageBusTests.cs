@@ -19,6 +19,27 @@ namespace Casino.Tests
 			public Other() : base(null) { }
 		}
 
+		private class ListensFromAwake : MonoBehaviour
+		{
+			public int Heard;
+			private void Awake() { GameEventBus.RegisterEventListener(typeof(TestEvent), m => Heard++, 1); }
+		}
+
+		[Fact]
+		public void ABusInTheSceneStaysWhenAListenerAwakesBeforeIt()
+		{
+			GameObject scene = new GameObject("Scene");
+			scene.SetActive(false);
+			ListensFromAwake listener = scene.AddComponent<ListensFromAwake>();
+			scene.AddComponent<GameEventBus>();
+			scene.SetActive(true);
+			Engine.Frame();
+
+			Assert.NotNull(scene.GetComponent<GameEventBus>());
+			GameEventBus.DispatchBlockingEvent(new TestEvent(true));
+			Assert.Equal(1, listener.Heard);
+		}
+
 		[Fact]
 		public void GameEventBusDeliversBlockingAtOnceAndAsyncOnTheNextFrame()
 		{
