@@ -45,12 +45,12 @@ public class LoadingScreen : MonoBehaviour
 
 	private void Complete()
 	{
-		// Reset before OnComplete runs, so a handler can call Activate again.
+		// Reset and hidden before OnComplete runs, so a handler can call Activate again.
 		conditions = (completedConditions = 0);
+		base.gameObject.SetActive(false);
 		if (this.OnComplete != null)
 		{
 			this.OnComplete();
 		}
-		base.gameObject.SetActive(false);
 	}
 }

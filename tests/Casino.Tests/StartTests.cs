@@ -194,6 +194,22 @@ namespace Casino.Tests
 		}
 
 		[Fact]
+		public void LoadingScreen_AHandlerOfItsEndStartsANewRoundThatStaysShownUntilItsConditionsAreDone()
+		{
+			LoadingScreen screen = new GameObject("LoadingScreen").AddComponent<LoadingScreen>();
+			int rounds = 0;
+			screen.OnComplete += () => { if (++rounds == 1) screen.Activate(1); };
+			screen.Activate(1);
+			screen.ConditionCompleted();
+			Frames(2);
+			Assert.Equal(1, rounds);
+			Assert.True(screen.gameObject.activeSelf);
+			screen.ConditionCompleted();
+			Assert.Equal(2, rounds);
+			Assert.False(screen.gameObject.activeSelf);
+		}
+
+		[Fact]
 		public void KeptData_ChipsXpLevelFtueAndSettingsOutlastQuitAndANewStart()
 		{
 			StartToLobby();
