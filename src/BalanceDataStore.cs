@@ -152,7 +152,7 @@ public class BalanceDataStore : MonoBehaviour, IDataStore {
 
     public void UpdateLocalSaveData() 
     {
-        if (m_dPendingDeltaSave.ContainsKey(m_localDeltaKey))
+        if (m_localDeltaKey != null && m_dPendingDeltaSave.ContainsKey(m_localDeltaKey))
         {
             PlayerPrefs.SetString(m_localDeltaKey, m_dPendingDeltaSave[m_localDeltaKey]);
             m_dPendingDeltaSave.Remove(m_localDeltaKey);

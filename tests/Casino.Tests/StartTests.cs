@@ -210,6 +210,15 @@ namespace Casino.Tests
 		}
 
 		[Fact]
+		public void KeptData_ABalanceStoreThatKeepsNoDeltaStillSavesItsValue()
+		{
+			BalanceDataStore store = new GameObject("Store").AddComponent<BalanceDataStore>().Init("gems", 5);
+			store.AddValue(10);
+			store.ForceSave();
+			Assert.Equal(15, PlayerPrefs.GetInt("gems_cache"));
+		}
+
+		[Fact]
 		public void KeptData_ChipsXpLevelFtueAndSettingsOutlastQuitAndANewStart()
 		{
 			StartToLobby();
