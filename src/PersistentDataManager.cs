@@ -164,6 +164,8 @@ public class PersistentDataManager : MonoBehaviour {
 
 	private static GameObject NetworkErrorDialog = null;
 	private static bool _waitingToDisplayNetworkError = false;
+	// Set by the last-played timer's thread; Update runs the check on the main thread.
+	private static volatile bool _lastPlayedRefreshDue = false;
 
 	private static IDataStore _chipValue;
 	private static IDataStore _expValue;
@@ -174,6 +176,11 @@ public class PersistentDataManager : MonoBehaviour {
 		//display network error dialog
 		if(_waitingToDisplayNetworkError) {
 			DisplayNetworkError();
+		}
+
+		if(_lastPlayedRefreshDue && m_lastPlayedRefreshTimer != null) {
+			_lastPlayedRefreshDue = false;
+			LastPlayedRefreshTimerElapsed(null, null);
 		}
 
 		if(_userChange) {
@@ -630,7 +637,7 @@ public class PersistentDataManager : MonoBehaviour {
 			}
 			if(Instance.m_lastPlayedRefreshTimer == null) {
 				Instance.m_lastPlayedRefreshTimer = new System.Timers.Timer(5000.0);
-				Instance.m_lastPlayedRefreshTimer.Elapsed +=  LastPlayedRefreshTimerElapsed;
+				Instance.m_lastPlayedRefreshTimer.Elapsed += (sender, e) => _lastPlayedRefreshDue = true;
 				Instance.m_lastPlayedRefreshTimer.AutoReset = true;
 				Instance.m_lastPlayedRefreshTimer.Start();
 			}
@@ -638,8 +645,8 @@ public class PersistentDataManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Runs on a timer thread, not the Unity main thread. The blob check and writes happen off the
-	/// main thread.
+	/// Runs on the main thread, from Update, once the timer (on a thread-pool thread) has marked
+	/// it due, so the blob check and writes stay on the main thread.
 	/// </summary>
 	private static void LastPlayedRefreshTimerElapsed(System.Object sender, System.Timers.ElapsedEventArgs e) {
 		if(BlobUpdatedFromServer(SaveDataKeys.BlobID)) {
