@@ -84,9 +84,11 @@ public class BlobDataStore
 
 	public object GetValue(string valueID) 
 	{
-		if (m_dataStore.ContainsKey(valueID)) 
-		{
-			return m_dataStore[valueID];
+		lock (m_dataStore) {
+			if (m_dataStore.ContainsKey(valueID)) 
+			{
+				return m_dataStore[valueID];
+			}
 		}
 		return null;
 	}
@@ -106,7 +108,9 @@ public class BlobDataStore
 	public void Purge()
 	{
 		m_fetchTimer.Stop();
-		m_dataStore.Clear();
+		lock (m_dataStore) {
+			m_dataStore.Clear();
+		}
 		m_bUpdatedFromServer = false;
 		TryFetchDataFromServer();
     }
@@ -208,9 +212,11 @@ public class BlobDataStore
 	public string GetDataAsString() 
 	{
 		string ret = string.Empty;
-		foreach (KeyValuePair<string, object> datum in m_dataStore) 
-		{
-			ret += string.Format("{0} : {1}\n", datum.Key, datum.Value);
+		lock (m_dataStore) {
+			foreach (KeyValuePair<string, object> datum in m_dataStore) 
+			{
+				ret += string.Format("{0} : {1}\n", datum.Key, datum.Value);
+			}
 		}
 		return ret;
 	}

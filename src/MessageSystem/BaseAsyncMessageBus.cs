@@ -23,9 +23,13 @@ namespace MessageSystem
 
         protected virtual void Update()
         {
-            // The count is taken first so messages queued while dispatching wait until the next
-            // frame.
-            int count = AsyncMessages.Count;
+            // The count is taken first (under the lock, so each counted message is in place) so
+            // messages queued while dispatching wait until the next frame.
+            int count;
+            lock (AsyncMessages)
+            {
+                count = AsyncMessages.Count;
+            }
             if (count > 0)
             {
                 for (int i = 0; i < count; i++)
