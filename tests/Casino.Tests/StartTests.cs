@@ -219,6 +219,18 @@ namespace Casino.Tests
 		}
 
 		[Fact]
+		public void KeptData_TheLastPlayedCheckThatWaitsForTheSaveBlobWritesItInAFrame()
+		{
+			// on the first start the check waits for the save blob, polled by a 5 s timer
+			Host.Game.Boot();
+			FramesUntil(() => PersistentDataManager.BlobUpdatedFromServer(SaveDataKeys.BlobID), "the save blob");
+			System.Threading.Thread.Sleep(5500);
+			Assert.Null(PersistentDataManager.GetBlobData(SaveDataKeys.BlobID, SaveDataKeys.lastPlayTime));
+			Frames(1);
+			Assert.NotNull(PersistentDataManager.GetBlobData(SaveDataKeys.BlobID, SaveDataKeys.lastPlayTime));
+		}
+
+		[Fact]
 		public void KeptData_ChipsXpLevelFtueAndSettingsOutlastQuitAndANewStart()
 		{
 			StartToLobby();
