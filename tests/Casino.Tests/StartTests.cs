@@ -194,6 +194,43 @@ namespace Casino.Tests
 		}
 
 		[Fact]
+		public void LoadingScreen_AHandlerOfItsEndStartsANewRoundThatStaysShownUntilItsConditionsAreDone()
+		{
+			LoadingScreen screen = new GameObject("LoadingScreen").AddComponent<LoadingScreen>();
+			int rounds = 0;
+			screen.OnComplete += () => { if (++rounds == 1) screen.Activate(1); };
+			screen.Activate(1);
+			screen.ConditionCompleted();
+			Frames(2);
+			Assert.Equal(1, rounds);
+			Assert.True(screen.gameObject.activeSelf);
+			screen.ConditionCompleted();
+			Assert.Equal(2, rounds);
+			Assert.False(screen.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void KeptData_ABalanceStoreThatKeepsNoDeltaStillSavesItsValue()
+		{
+			BalanceDataStore store = new GameObject("Store").AddComponent<BalanceDataStore>().Init("gems", 5);
+			store.AddValue(10);
+			store.ForceSave();
+			Assert.Equal(15, PlayerPrefs.GetInt("gems_cache"));
+		}
+
+		[Fact]
+		public void KeptData_TheLastPlayedCheckThatWaitsForTheSaveBlobWritesItInAFrame()
+		{
+			// on the first start the check waits for the save blob, polled by a 5 s timer
+			Host.Game.Boot();
+			FramesUntil(() => PersistentDataManager.BlobUpdatedFromServer(SaveDataKeys.BlobID), "the save blob");
+			System.Threading.Thread.Sleep(5500);
+			Assert.Null(PersistentDataManager.GetBlobData(SaveDataKeys.BlobID, SaveDataKeys.lastPlayTime));
+			Frames(1);
+			Assert.NotNull(PersistentDataManager.GetBlobData(SaveDataKeys.BlobID, SaveDataKeys.lastPlayTime));
+		}
+
+		[Fact]
 		public void KeptData_ChipsXpLevelFtueAndSettingsOutlastQuitAndANewStart()
 		{
 			StartToLobby();
