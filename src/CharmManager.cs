@@ -291,13 +291,13 @@ public class CharmManager : MonoBehaviour
                 if(charm.DisplayName == null) {
                     charm.DisplayName = string.Empty;
                 }
-                if (charmInfo["charmIcon"] is string) {
+                if (charmInfo.GetValue("charmIcon") is string) {
                     charm.Image = (string)charmInfo["charmIcon"];
                 }
-                if (charmInfo["charmDescription"] is string) {
+                if (charmInfo.GetValue("charmDescription") is string) {
                     charm.EffectDescription = (string)charmInfo["charmDescription"];
                 }
-                if (charmInfo["timeBetweenUses"] is long) {
+                if (charmInfo.GetValue("timeBetweenUses") is long) {
                     // MiniJSON yields whole numbers as long, so the value is unboxed as long
                     // before narrowing to int.
                     charm.TimeBetweenUses = (int)(long)charmInfo["timeBetweenUses"];

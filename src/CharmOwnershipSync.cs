@@ -156,7 +156,7 @@ public class CharmOwnershipSync
     /// </summary>
     public void InitCharmManagerWithSavedCharmData()
     {        
-        if (CharmManager.ConfigComplete)
+        if (CharmManager.ConfigComplete && m_bDataInitialized)
         {
             int pauseTime = 0;
             DateTime timeOfPause;

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -51,6 +53,36 @@ namespace Casino.Tests
 			Assert.False(CharmManager.GetCharm("horseshoe").Owned);
 			Player.Frames(2);
 			Assert.Equal("Lucky Clover", Player.Text(button + "EquippedFrame/Name"));
+		}
+
+		[Fact]
+		public void ACharmWithoutIconDescriptionOrCooldownInTheConfigStillLoads()
+		{
+			// the config with the clover's charmIcon, charmDescription and timeBetweenUses left out
+			string folder = Path.Combine(DataFolder, "config");
+			Directory.CreateDirectory(folder);
+			foreach (string file in Directory.GetFiles(WildTangent.ConfigFolder.Find(), "*.json"))
+			{
+				File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+			}
+			JsonNode config = JsonNode.Parse(File.ReadAllText(Path.Combine(folder, "sc-charmconfig.json")));
+			JsonObject clover = config["charmList"][0].AsObject();
+			clover.Remove("charmIcon");
+			clover.Remove("charmDescription");
+			clover.Remove("timeBetweenUses");
+			File.WriteAllText(Path.Combine(folder, "sc-charmconfig.json"), config.ToJsonString());
+			Environment.SetEnvironmentVariable("CASINO_CONFIG", folder);
+			try
+			{
+				Player.StartToLobby();
+				Assert.Equal("Lucky Clover", CharmManager.GetCharm("clover").DisplayName);
+				Assert.Equal("charm_horseshoe", CharmManager.GetCharm("horseshoe").Image);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("CASINO_CONFIG", null);
+			}
+			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
 		[Fact]
