@@ -63,7 +63,7 @@ public class Lobby : MonoBehaviour
     /// Parsed once per process from the bundled version string and compared against minVersion and
     /// latestVersion from the version config.
     /// </summary>
-    private static double currentVersion = Convert.ToDouble(CurrentBundleVersion.version);
+    private static double currentVersion = Convert.ToDouble(CurrentBundleVersion.version, System.Globalization.CultureInfo.InvariantCulture);
     /// <summary>
     /// -1 means the version config has not arrived yet; Update waits until this is zero or more
     /// before deciding on an update.
@@ -685,8 +685,8 @@ public class Lobby : MonoBehaviour
         }
         var jsonObj = Json.Deserialize(JSON) as Dictionary<String, object>;
         // Versions arrive as strings and are parsed as doubles, for example "1.25" becomes 1.25.
-        minVersion = Convert.ToDouble(jsonObj["gp_minappversion"] as string);
-        latestVersion = Convert.ToDouble(jsonObj["gp_appversion"] as string);
+        minVersion = Convert.ToDouble(jsonObj["gp_minappversion"] as string, System.Globalization.CultureInfo.InvariantCulture);
+        latestVersion = Convert.ToDouble(jsonObj["gp_appversion"] as string, System.Globalization.CultureInfo.InvariantCulture);
         updateURL = jsonObj["gp_updateurl"] as string;
     }
 

@@ -82,8 +82,23 @@ public class LobbyBundleHelper : MonoBehaviour {
     static void LoadingComplete(AssetBundle bundle)
     {
         // Listeners get the result even when it is null, and they are kept after a failure so they
-        // are called again by the retry.
-        foreach (Action<AssetBundle> listener in Instance.m_lCompletionListeners)
+        // are called again by the retry. A success is cached and ends the load before they hear of
+        // it, so a listener may ask for this bundle or another one.
+        List<Action<AssetBundle>> listeners = new List<Action<AssetBundle>>(Instance.m_lCompletionListeners);
+        if (bundle != null)
+        {
+            Debug.LogFormat("Finished Loading Asset Bundle: {0}\n{1}", m_sLoadingURL, bundle);
+            // The bundle is cached by URL so later requests return it at once without downloading.
+            if (!LoadedAssetBundles.ContainsKey(m_sLoadingURL))
+            {
+                LoadedAssetBundles.Add(m_sLoadingURL, bundle);
+            }
+            Instance.m_lProgressListeners.Clear();
+            Instance.m_lCompletionListeners.Clear();
+            Instance.m_bLoadInProgress = false;
+        }
+
+        foreach (Action<AssetBundle> listener in listeners)
         {
             if (listener != null)
             {
@@ -99,16 +114,6 @@ public class LobbyBundleHelper : MonoBehaviour {
             AssetBundleManager.loadAssetBundleAsync(m_sLoadingURL, Instance.m_iVersion, LoadingComplete, LoadingProgress);
             return;
         }
-
-        Debug.LogFormat("Finished Loading Asset Bundle: {0}\n{1}", m_sLoadingURL, bundle);
-        // The bundle is cached by URL so later requests return it at once without downloading.
-        if (!LoadedAssetBundles.ContainsKey(m_sLoadingURL))
-        {
-            LoadedAssetBundles.Add(m_sLoadingURL, bundle);
-        }
-        Instance.m_lProgressListeners.Clear();
-        Instance.m_lCompletionListeners.Clear();
-        Instance.m_bLoadInProgress = false;
     }
 
     static void LoadingProgress(float progress)
@@ -159,8 +164,9 @@ public class LobbyBundleHelper : MonoBehaviour {
 		{
 			if (_instance == null)
 			{
-				// Created on first use as a plain object; it is not marked to survive scene loads.
+				// Created on first use as a plain object that survives scene loads with its listeners.
 				GameObject realihelper = new GameObject("LobbyBundleHelper");
+				DontDestroyOnLoad(realihelper);
 				_instance = realihelper.AddComponent<LobbyBundleHelper>();
                 _instance.m_lProgressListeners = new List<Action<float>>();
                 _instance.m_lCompletionListeners = new List<Action<AssetBundle>>();

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -161,6 +162,41 @@ namespace Casino.Tests
 			// dismissing it retries the configs (the lobby does not hang silently)
 			Assert.Equal(1, Count(NetworkError));
 			Assert.Equal(Lobby.LobbyState.WAITING_FOR_CONFIG, Lobby.state);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Lobby_WithACommaDecimalLocale_TheVersionsStillCompare()
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				FirstPlay();
+				Environment.SetEnvironmentVariable("CASINO_CONFIG", Config("sc-version", "{\"gp_minappversion\":\"1.0\",\"gp_appversion\":\"1.6\",\"gp_updateurl\":\"https://example.invalid/app\"}"));
+				NewStart();
+				// 1.51 is older than 1.6
+				FramesUntil(() => Visible("PersistentDataManager(Clone)/DLG_NEW_VERSION(Clone)"), "the new-version dialog");
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void LobbyBundles_AListenerToldOfABundleMayAskForItAgainOrForAnother()
+		{
+			StartToLobby();
+			LevelDefinition slot = BundleDefinitionManager.getSlotDefinition("ClassicSlot");
+			AssetBundle again = null, other = null;
+			LobbyBundleHelper.loadAssetBundleAsync(slot.sceneBundleDef.URL, slot.sceneBundleDef.Version, bundle =>
+			{
+				LobbyBundleHelper.loadAssetBundleAsync(slot.sceneBundleDef.URL, slot.sceneBundleDef.Version, b => again = b);
+				LobbyBundleHelper.loadAssetBundleAsync(slot.bundleDefs[0].URL, slot.bundleDefs[0].Version, b => other = b);
+			});
+			FramesUntil(() => again != null && other != null, "both bundles");
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
