@@ -189,6 +189,8 @@ public class FacebookProfileAnimationContainerMediator : MonoBehaviour
             ProfileImage.SetSprite(newImageSprite.Collection, newImageSprite.CurrentSprite.name);
             ProfileImage.scale = new Vector3(profileImgX, profileImgY, 1f);
             m_bImageSet = true;
+            // The frame that Start hid while no friend was assigned shows the picture.
+            FacebookFrame.SetActive(true);
 
             // The temporary object only supplies the sprite collection, so it is hidden and
             // destroyed once ProfileImage points at that collection.

@@ -37,6 +37,11 @@ public class MoreGamesController : MonoBehaviour {
         SecureConfig.Instance.SecureConfigErrorEvent += SecureConfigError;
         LoadData();
     }
+
+    private void OnDestroy()
+    {
+        SecureConfig.Instance.SecureConfigErrorEvent -= SecureConfigError;
+    }
 	
     /// <summary>
     /// A config error of any kind, network or not, falls back to the bundled data.
@@ -89,8 +94,7 @@ public class MoreGamesController : MonoBehaviour {
             );
         }
 
-        // Items are appended on every load and never cleared, so loading twice leaves duplicate
-        // rows.
+        // The rows of an earlier load are replaced, so loading twice leaves no duplicate rows.
         UpdateScrollListView();
     }
 
@@ -119,6 +123,12 @@ public class MoreGamesController : MonoBehaviour {
         // Height of the template item, used as the vertical step between the copies below.
         float offset = MoreGamesContentObject.GetComponent<RectTransform>().sizeDelta.y;
 
+        foreach (Transform oldItem in MoreGamesListContent) {
+            if (oldItem != MoreGamesContentObject) {
+                Destroy(oldItem.gameObject);
+            }
+        }
+
         for (int i = 0; i < currentMoreGamesData.Length; i++) {
 
             Transform item = Instantiate(MoreGamesContentObject) as Transform;
@@ -127,9 +137,9 @@ public class MoreGamesController : MonoBehaviour {
 
             RectTransform rt = item.GetComponent<RectTransform>();
             rt.anchoredPosition = MoreGamesContentObject.localPosition;
-            // Each copy moves down by half the template height per index; for example with height
-            // 200 the item at index 3 sits 300 units below the template.
-            rt.anchoredPosition -= new Vector2(0, offset * i / 2.0f);
+            // Each copy moves down by the template height per index; for example with height 200
+            // the item at index 3 sits 600 units below the template.
+            rt.anchoredPosition -= new Vector2(0, offset * i);
 
             MoreGamesView itemConfig = item.GetComponent<MoreGamesView>();
 

@@ -179,6 +179,7 @@ public class RateUsController : MonoBehaviour {
     /// </summary>
     public void OnButton_DontShowAgain() {
         currentRateUsData.StopShowRateScreen();
+        StopChecking();
         closeCallback();
     }
 
@@ -236,6 +237,7 @@ public class RateUsController : MonoBehaviour {
         // Waiting starts when days exceed the period, not equal it, or when launches reach their
         // limit.
         if (daysLeft > currentRateUsData.RateUsPeriodDays || currentRateUsData.LaunchTimes >= currentRateUsData.RateUsPeriodLaunchers) {
+            StopChecking();
             checkCoroutine = StartCoroutine(WaitForCheck());
         }
     }

@@ -100,6 +100,9 @@ namespace Casino.Tests
 			Assert.Contains("OpenURL: mailto:" + Host.StorePrefabs.SupportEmail, log.ToString());
 			Player.Click(RateUs + "DontAskButton");
 			Assert.False(Player.Visible(RateUs.TrimEnd('/')));
+			// nor on a pause later in the same session
+			Player.Click(VP + "MainMenu/SettingsButton");
+			Assert.False(Player.Visible(RateUs.TrimEnd('/')));
 
 			// the next start does not ask again
 			Player.NewStart();
@@ -126,6 +129,30 @@ namespace Casino.Tests
 			Assert.Equal("Mahjong", Player.Text(list + "Template(Clone)[1]/Name"));
 			Player.Click(list + "Template(Clone)[1]");
 			Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.wildtangent.mahjong&referrer=utm_source%3Dcasino%26utm_medium%3Dmoregames", log.ToString());
+			// each row a row's height (200) below the one before
+			Assert.Equal(-200f, Host.Game.Find(list + "Template(Clone)[1]").GetComponent<RectTransform>().anchoredPosition.y - Host.Game.Find(list + "Template(Clone)[0]").GetComponent<RectTransform>().anchoredPosition.y);
+			// a config error loads the bundled list instead: its one game, not added to the rows shown
+			Host.Game.Find(VP + "MoreGames").GetComponent<MoreGamesController>().LoadData(null);
+			Player.Frames(1);
+			Assert.Equal(1, Host.Game.Find(list.TrimEnd('/')).transform.childCount);
+			Assert.Equal("Solitaire", Player.Text(list + "Template(Clone)/Name"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void AFriendsPictureShowsOnTheDailySpin()
+		{
+			Environment.SetEnvironmentVariable("CASINO_SEED", "11");
+			Player.FirstPlay();
+			Player.DailySpinDue();
+			Player.NewStart();
+			Player.FramesUntil(() => Player.Visible(Player.TapToSpin), "the daily spin");
+			// a friend and the picture, as Facebook's friend list and the picture's download bring them
+			FacebookFriend friend = new FacebookFriend(null);
+			friend.Picture = new Texture2D(50, 50, TextureFormat.DXT1, false);
+			BigSpinDataModel.GetFriendPicMediatorForIndex(0).FriendData = friend;
+			Player.Frames(2);
+			Assert.True(Player.Visible("BigSpin(Clone)/Wheel/Friends/ProfileAnimationContainer_0/facebookFrame/ProfileImage"));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 	}
