@@ -256,10 +256,10 @@ public class Boost
         else 
         {
             Debug.LogErrorFormat("Boost has unknown scope '{0}'", Scope);
+            // An unrecognised scope is reset to "all" as a side effect of building the label.
+            Scope = "all";
         }
                 
-        // An unrecognised scope is reset to "all" as a side effect of building the label.
-        Scope = "all";
         return "Usable in All Games";
     }
 }

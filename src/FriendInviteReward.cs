@@ -64,6 +64,7 @@ public class FriendInviteReward
             HttpWebResponse response = (HttpWebResponse)m_requestClient.EndGetResponse(result);
 
             Debug.Log("Invite Friend Award Response: " + response.StatusCode.ToString());
+            response.Close();
         } catch (Exception ex) {
             Debug.LogError("Exception occured in response to send friend invite award");
             Debug.LogErrorFormat ("Exception: {0}", ex.Message);

@@ -95,6 +95,7 @@ public class IAPStore : MonoBehaviour {
         }
 
         this.displayedSKUCount = 0;
+        this.saleItemDisplayed = false;
         bool isEmpty = true;
         foreach (SKU sku in this.skulist) {
 
